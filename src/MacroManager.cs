@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-using SunSystems.Common.Util;
+using LansaRio.Common.Util;
 using Dorveren.SunSystems.V4.App;
 using Dorveren.SunSystems.V4.App.Resources;
 using Dorveren.SunSystems.V4.Model;

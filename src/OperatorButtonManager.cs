@@ -5,10 +5,10 @@ using Dorveren.SunSystems.App.UI;
 using Dorveren.SunSystems.V4.Actions;
 using Dorveren.SunSystems.V4.Model;
 
-using SystemsUnion.Common.GUI.Action.Model;
-using SystemsUnion.Common.GUI.Application.Standard;
-using SystemsUnion.Common.Util.Error;
-using SystemsUnion.Common.Util.Logging;
+using LansaRio.Common.GUI.Action.Model;
+using LansaRio.Common.GUI.Application;
+using LansaRio.Common.Util.Error;
+using LansaRio.Common.Util.Logging;
 using Dorveren.SunSystems.V4.Common.Model;
 
 namespace Dorveren.SunSystems.V4 {

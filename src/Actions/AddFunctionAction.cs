@@ -7,7 +7,6 @@ using Dorveren.SunSystems.V4.Menu.Model;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI;
 using LansaRio.Common.Util.Error;
-using LansaRio.Security.Common.Error;
 
 namespace Dorveren.SunSystems.V4.Actions
 {

@@ -8,7 +8,6 @@ using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI;
 using Dorveren.SunSystems.V4.Common.Model.Menu;
 using LansaRio.Common.Util.Error;
-using LansaRio.Security.Common.Error;
 
 namespace Dorveren.SunSystems.V4.Actions
 {

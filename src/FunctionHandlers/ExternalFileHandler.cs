@@ -7,6 +7,7 @@ using Dorveren.SunSystems.App.Navigation.Model;
 using Dorveren.SunSystems.App.Util;
 using Dorveren.SunSystems.V4.Model;
 using LansaRio.Common.Util.I18N;
+using ApplicationContext = Dorveren.SunSystems.App.ApplicationContext;
 
 namespace Dorveren.SunSystems.V4.FunctionHandlers
 {

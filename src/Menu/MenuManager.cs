@@ -246,7 +246,7 @@ namespace Dorveren.SunSystems.V4.Menu
             foreach (MenuGroup menuGroup in menuModel.GetMenuGroups())
             {
                 SunSystems4MenuGroup sunMenuGroup = menuGroup as SunSystems4MenuGroup;
-                if (sunMenuGroup != null && sunMenuGroup.GroupType == GroupType.Favorite)
+                if (sunMenuGroup != null && sunMenuGroup.GroupType == GroupType.Favourites)
                 {
                     BuildFavMenu(favData, sunMenuGroup);
                     break;
@@ -310,7 +310,7 @@ namespace Dorveren.SunSystems.V4.Menu
             string groupName = Dorveren.SunSystems.V4.Model.Messages.SunSystems4MenuGroup_Favourites;
            
             favGroup = new SunSystems4MenuGroup(null, groupName);
-            favGroup.GroupType = GroupType.Favorite;
+            favGroup.GroupType = GroupType.Favourites;
 
             if (favMenu != null && favMenu.MenuItems.Count > 0)
             {

@@ -439,7 +439,7 @@ namespace Dorveren.SunSystems.V4.Model
                 // Favourites and personalised groups are skipped, and so is a group already on the
                 // current fore module. In those cases no back-end call is made.
                 if (menuGroup != null
-                    && menuGroup.GroupType != GroupType.FAVOURITES && menuGroup.GroupType != GroupType.PERSONALISED && menuGroup.SystemCode != SunSystems4Settings.CURRENT_FORE_MODULE.ValueString)
+                    && menuGroup.GroupType != GroupType.Favourites && menuGroup.GroupType != GroupType.Personalised && menuGroup.SystemCode != SunSystems4Settings.CURRENT_FORE_MODULE.ValueString)
                 {
                     //Process for special logic - POM01 - User selects a Menu from the System drop down like “Invester Portfolio Management” 
                     //the Fore Module should be default to “Portfolio Management” for both Fore and Back Module
@@ -1161,7 +1161,7 @@ namespace Dorveren.SunSystems.V4.Model
         public bool IsFavouriteGroup(MenuGroup menuGroup)
         {
             SunSystems4MenuGroup ssGroup = menuGroup as SunSystems4MenuGroup;
-            return (ssGroup != null) && (ssGroup.GroupType == GroupType.FAVOURITES);
+            return (ssGroup != null) && (ssGroup.GroupType == GroupType.Favourites);
         }
 
         public MenuGroup GetFavoriteGroup()
@@ -1629,7 +1629,7 @@ namespace Dorveren.SunSystems.V4.Model
                     SunSystems4MenuGroup ss4Group = group as SunSystems4MenuGroup;
                     bool isDefaultGroup = ss4Group != null 
                                             && !ss4Group.IsHidden
-                                            && ss4Group.GroupType == GroupType.BASE
+                                            && ss4Group.GroupType == GroupType.Standard
                                             && ss4Group.SystemCode == "SS";
                     if (isDefaultGroup)
                     {

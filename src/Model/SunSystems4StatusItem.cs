@@ -1,6 +1,6 @@
 using System;
 
-using SystemsUnion.Common.Util.Error;
+using LansaRio.Common.Util.Error;
 
 using Dorveren.SunSystems.App.Model;
 

@@ -1,12 +1,13 @@
 namespace Dorveren.SunSystems.V4.Model
 {
     /// <summary>
-    /// Stored as short; value 2 is not assigned.
+    /// Stored as short.
     /// </summary>
     public enum FunctionType : short
     {
         Internal               = 0,
         External               = 1,
+        Artificial             = 2,
         Url                    = 3,
         File                   = 4,
         Application            = 5,

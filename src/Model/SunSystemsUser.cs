@@ -1,8 +1,8 @@
 using System;
 
-using SystemsUnion.Common.Util.Error;
-using SystemsUnion.Security.Common;
-using SystemsUnion.Security.Common.Principals;
+using LansaRio.Common.Util.Error;
+using LansaRio.Security.Common;
+using LansaRio.Security.Common.Principals;
 
 using Dorveren.SunSystems.V4.Common;
 

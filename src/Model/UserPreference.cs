@@ -6,10 +6,10 @@ using System.Text;
 
 using Microsoft.Win32;
 
-using SystemsUnion.Common.Util.Error;
-using SystemsUnion.Common.Util.Logging;
-using SystemsUnion.Security.Client;
-using SystemsUnion.Security.Common;
+using LansaRio.Common.Util.Error;
+using LansaRio.Common.Util.Logging;
+using LansaRio.Security.Client;
+using LansaRio.Security.Common;
 
 using Dorveren.SunSystems.App.Model;
 using Dorveren.SunSystems.App.V4.Exceptions;

@@ -4,19 +4,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Dorveren.SunSystems.App.Localisation;
 using Dorveren.SunSystems.App.Model;
 using LansaRio.Common.GUI;
 using LansaRio.Common.GUI.FormValidation;
-using Dorveren.SunSystems.V4.Localisation;
-using Dorveren.SunSystems.App.ExceptionHandling;
 using Dorveren.SunSystems.V4.Common.Model.Menu;
 using Dorveren.SunSystems.V4.Menu.Model;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.App;
-using Dorveren.SunSystems.App.DataBinding.Filters;
-using Dorveren.SunSystems.V4.Common.Runtime;
-using Dorveren.SunSystems.V4.Common.Util;
 using LansaRio.Common.Util.Error;
 using Dorveren.SunSystems.V4.Properties;
 
@@ -161,11 +155,11 @@ namespace Dorveren.SunSystems.V4.UI
 			// Only for a new item, and only when the base fill left the box empty, the shortcut
 			// code prefix is seeded. Both prefix boxes are read-only, so this is the only way the
 			// prefix gets a value here.
-			if (this.ViewMode == ViewMode.AddNew && String.IsNullOrEmpty(this._prefixTbx.Text))
+			if (this.ViewMode == ViewMode.New && String.IsNullOrEmpty(this._prefixTbx.Text))
 			{
 				this._prefixTbx.Text = SunSystems4MenuItem.APP_SHORTCUT_CODE_PREFIX;
 			}
-			if (this.ViewMode == ViewMode.AddNew && String.IsNullOrEmpty(this._sysLangPrefixTbx.Text))
+			if (this.ViewMode == ViewMode.New && String.IsNullOrEmpty(this._sysLangPrefixTbx.Text))
 			{
 				this._sysLangPrefixTbx.Text = SunSystems4MenuItem.APP_SHORTCUT_CODE_PREFIX;
 			}

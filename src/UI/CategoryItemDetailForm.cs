@@ -1,20 +1,14 @@
 using System;
 using System.ComponentModel;
 using Dorveren.SunSystems.App.UI;
-using Dorveren.SunSystems.App.Localisation;
 using Dorveren.SunSystems.App.Model;
-using Dorveren.SunSystems.V4.Localisation;
 using Dorveren.SunSystems.V4.Model;
 using LansaRio.Common.GUI.Controls;
-using LansaRio.Common.GUI.Extenders;
 using LansaRio.Common.Util.Error;
 using LansaRio.Common.Util.I18N;
 using System.Windows.Forms;
 using Dorveren.SunSystems.App;
 using Dorveren.SunSystems.V4.Common.Model.Menu;
-using Dorveren.SunSystems.V4.Common.Util;
-using Dorveren.SunSystems.App.ExceptionHandling;
-using Dorveren.SunSystems.App.DataBinding.Filters;
 
 namespace Dorveren.SunSystems.V4.UI
 {

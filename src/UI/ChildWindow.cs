@@ -42,7 +42,7 @@ namespace Dorveren.SunSystems.V4.UI
 		#endregion
 
 		/// <summary>
-		/// A pending scroll request. Pos is used only for AbsVScroll and AbsHScroll, and holds the
+		/// A pending scroll request. Pos is used only for Scroll and HScroll, and holds the
 		/// 1-based target position.
 		/// </summary>
 		private class ScrollObject
@@ -109,7 +109,7 @@ namespace Dorveren.SunSystems.V4.UI
 			// AcceptFunctionKey runs again. When unfocused, the call is forwarded as a click.
 			if(_focused)
 				{
-				SendRequest(ResponsesTable.Switch, _windowParams);
+				SendRequest(ResponsesTable.SwitchStatus, _windowParams);
 				// It stays here until the message box clicked 
 				_focused = false;
 				}
@@ -198,7 +198,7 @@ namespace Dorveren.SunSystems.V4.UI
 			// This code will occur, for instance, if the child screen is scrolled to its end
 			// and then the client wants to scroll by arrow etc. The child window never got the focus,
 			// so the client can only send parameterless request such as ResponsesTable.Return.
-			if(_status == ResponsesTable.SetToBottom || _status == ResponsesTable.SetToTop)
+			if(_status == ResponsesTable.ScrollEnd || _status == ResponsesTable.ScrollHome)
 				{
 				_requestQueue.Clear();
 				}
@@ -389,8 +389,8 @@ namespace Dorveren.SunSystems.V4.UI
 			WindowScreenParameters wParams = _windowParams;
 			_windowParams = null;
 
-			if(sObj.Status == ResponsesTable.AbsVScroll
-				|| sObj.Status == ResponsesTable.AbsHScroll)
+			if(sObj.Status == ResponsesTable.Scroll
+				|| sObj.Status == ResponsesTable.HScroll)
 				{
 				wParams.Pointer = sObj.Pos;
 				}
@@ -410,15 +410,15 @@ namespace Dorveren.SunSystems.V4.UI
 
 					if(_vstep == 1)
 						{
-						req = ResponsesTable.Down;
+						req = ResponsesTable.CursorDown;
 						}
 					else if(_vstep == -1)
 						{
-						req = ResponsesTable.Up;
+						req = ResponsesTable.CursorUp;
 						}
 					else
 						{
-						req = ResponsesTable.AbsVScroll;
+						req = ResponsesTable.Scroll;
 						}
 
 					if(_vstep != 0)
@@ -432,7 +432,7 @@ namespace Dorveren.SunSystems.V4.UI
 					// Deltas are summed over the whole drag and sent once on EndScroll. A net step
 					// of +1 or -1 becomes a one-line Down or Up; any other total becomes an
 					// absolute scroll. For example, dragging from 10 to 14 gives 4 and sends
-					// AbsVScroll with _vsPos + 4.
+					// Scroll with _vsPos + 4.
 					_vstep += (e.NewValue - e.OldValue);
 					}
 				Console.Out.WriteLine((e.NewValue - e.OldValue).ToString());
@@ -481,15 +481,15 @@ namespace Dorveren.SunSystems.V4.UI
 
 					if(_hstep == 1)
 						{
-						req = ResponsesTable.Right;
+						req = ResponsesTable.CursorRight;
 						}
 					else if(_hstep == -1)
 						{
-						req = ResponsesTable.Left;
+						req = ResponsesTable.CursorLeft;
 						}
 					else
 						{
-						req = ResponsesTable.AbsHScroll;
+						req = ResponsesTable.HScroll;
 						}
 
 					if(_hstep != 0)
@@ -553,21 +553,21 @@ namespace Dorveren.SunSystems.V4.UI
 						ReportSwitchStatus();
 						return;
 					case Keys.End:
-						req = ResponsesTable.SetToBottom;
+						req = ResponsesTable.ScrollEnd;
 						break;
 					case Keys.Home:
-						req = ResponsesTable.SetToTop;
+						req = ResponsesTable.ScrollHome;
 						break;
 					case Keys.Return:
 						req = ResponsesTable.Return;
 						step = 1;
 						break;
 					case Keys.Up:
-						req = ResponsesTable.Up;
+						req = ResponsesTable.CursorUp;
 						step = -1;
 						break;
 					case Keys.Down:
-						req = ResponsesTable.Down;
+						req = ResponsesTable.CursorDown;
 						step = 1;
 						break;
 					case Keys.PageDown:
@@ -579,11 +579,11 @@ namespace Dorveren.SunSystems.V4.UI
 						step = -21;
 						break;
 					case Keys.Left:
-						req = ResponsesTable.Left;
+						req = ResponsesTable.CursorLeft;
 						step = -1;
 						break;
 					case Keys.Right:
-						req = ResponsesTable.Right;
+						req = ResponsesTable.CursorRight;
 						step = 1;
 						break;
 
@@ -623,17 +623,17 @@ namespace Dorveren.SunSystems.V4.UI
 			{
 			return status == ResponsesTable.PageDown
 				|| status == ResponsesTable.PageUp
-				|| status == ResponsesTable.Down
-				|| status == ResponsesTable.Up
-				|| status == ResponsesTable.AbsVScroll
+				|| status == ResponsesTable.CursorDown
+				|| status == ResponsesTable.CursorUp
+				|| status == ResponsesTable.Scroll
 				|| status == ResponsesTable.Return;
 			}
 
 		private bool IsHScroll(byte status)
 			{
-			return status == ResponsesTable.AbsHScroll
-				|| status == ResponsesTable.Right
-				|| status == ResponsesTable.Left;
+			return status == ResponsesTable.HScroll
+				|| status == ResponsesTable.CursorRight
+				|| status == ResponsesTable.CursorLeft;
 			}
 
 		#region Mouse support

@@ -4,8 +4,6 @@ using System.Runtime.Serialization;
 using System.Globalization;
 using LansaRio.Common.GUI.Controls;
 using Dorveren.SunSystems.V4.UI.Model;
-using LansaRio.Common.GUI.Controls.Converters.Date;
-using LansaRio.Common.GUI.Controls.Converters;
 
 namespace Dorveren.SunSystems.V4.UI
 {

@@ -1898,7 +1898,7 @@ namespace Dorveren.SunSystems.V4.UI
             }
 
             // Key presses are swallowed while Escape is held down.
-            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.Escape))
+            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.ESCAPE))
             {
                 e.Handled = true;  // Swallow the key press while the escape key is down
             }

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Dorveren.SunSystems.V4.App;
 using Dorveren.SunSystems.V4.App.Resources;
 using LansaRio.Common.GUI.Controls;
-using LansaRio.Common.Properties;
 using LansaRio.Common.Util.Error;
 
 namespace Dorveren.SunSystems.V4.UI

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 using Dorveren.SunSystems.App;
 using Dorveren.SunSystems.V4.Common;
 using Dorveren.SunSystems.App.Model;
-using SunSystems.Common.Util;
-using SunSystems.Common.Util.LogService;
+using LansaRio.Common.Util;
+using LansaRio.Common.Util.Logging;
 using LansaRio.Common.GUI.FormValidation;
 
 namespace Dorveren.SunSystems.V4.UI

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using SunSystems.Common.Util.LogService;
+using LansaRio.Common.Util.Logging;
 
 namespace Dorveren.SunSystems.V4.UI
 {

@@ -1,6 +1,5 @@
 using Dorveren.SunSystems.App;
 using Dorveren.SunSystems.App.Model;
-using Dorveren.SunSystems.App.OperationContext;
 using Dorveren.SunSystems.V4.Common.Model.Menu;
 using Dorveren.SunSystems.V4.Menu.Model;
 using Dorveren.SunSystems.V4.Model;

@@ -3,13 +3,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Dorveren.SunSystems.App;
 using Dorveren.SunSystems.App.Model;
-using Dorveren.SunSystems.App.OperationContext;
 using Dorveren.SunSystems.V4.Menu.Model;
 using Dorveren.SunSystems.V4.Model;
 using LansaRio.Common.GUI.Controls;
-using LansaRio.Common.GUI.Controls.ValidatingEditors;
 using LansaRio.Common.GUI.FormValidation;
-using LansaRio.Common.GUI.FormValidation.ValidationRules;
 using LansaRio.Common.Util.Error;
 using LansaRio.Common.Util.I18N;
 

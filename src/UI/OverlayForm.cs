@@ -562,7 +562,7 @@ namespace Dorveren.SunSystems.V4.UI {
         { 
             // This reads the live keyboard state rather than e.KeyChar, so the key press is
             // suppressed whenever Escape is held down.
-            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.ESC))
+            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.ESCAPE))
             {
                 e.Handled = true;
             }

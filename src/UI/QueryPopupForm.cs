@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Dorveren.SunSystems.App.UI;
 using Dorveren.SunSystems.V4.App.Interface;
-using Dorveren.SunSystems.V4.UI.Language;
 using Dorveren.SunSystems.V4.UI.Model;
 
 using LansaRio.Common.Util.Generic;

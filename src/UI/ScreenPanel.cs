@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Dorveren.SunSystems.V4.UI.Model;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.App.Resources;
-using LansaRio.Common.Debug;
 using LansaRio.Common.Util;
 using LansaRio.Common.Util.Generic;
 using Dorveren.SunSystems.V4.App.Interface;
@@ -183,6 +182,11 @@ namespace Dorveren.SunSystems.V4.UI
             }
             _banner.Text = text;
 
+        }
+
+        public void UpdateWindowTitle(string title)
+        {
+            SetText(title);
         }
 
         public bool IsScreenCreated

@@ -4,11 +4,10 @@ using System.Security.Principal;
 using System.Diagnostics.CodeAnalysis;
 
 using LansaRio.Common.Util.Error;
-using LansaRio.Common.GUI.Control;
 using LansaRio.Common.GUI.Controls;
 using LansaRio.Common.Util.Logging;
 
-using SunSystems.Security.Common;
+using LansaRio.Security.Common;
 
 using Dorveren.SunSystems.V4.Model;
 

@@ -286,7 +286,7 @@ namespace Dorveren.SunSystems.V4.UI
 
 			// Default-locale codes are checked for duplicates only in Designer mode, where those
 			// fields are shown.
-			if (this.ViewMode == Dorveren.SunSystems.App.ViewMode.Designer)
+			if (this.ViewMode == Dorveren.SunSystems.App.ViewMode.Design)
             {
 				base.ValidateDuplicatedCodeError(list, _sysLangPrefixTbx, _sysLangSuffixTbx, DefaultLocale);
 			}

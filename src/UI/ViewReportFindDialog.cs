@@ -68,7 +68,7 @@ namespace Dorveren.SunSystems.V4.UI
         /// </summary>
         private void OnKeyPress(object sender, KeyPressEventArgs e)
         {
-            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.ReturnKey))
+            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.ENTER))
             {
                 e.Handled = true;
             }

@@ -1,4 +1,3 @@
-using Dorveren.SunSystems.V4.App.Handlers.Jni;
 
 namespace Dorveren.SunSystems.V4.App.Interface {
 

@@ -902,6 +902,10 @@ namespace Dorveren.SunSystems.V4.App.Interface
         /// Sends RD and allows to open
         /// </summary>
         public const byte SwitchStatus = 0x77;
+        /// <summary>
+        /// No request: a key that maps to none of the codes above
+        /// </summary>
+        public const byte Else = 0x01;
 
         /// <summary>
         /// Used for RD commands

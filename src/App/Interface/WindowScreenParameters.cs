@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using SunSystems.Common.GUI;
+using LansaRio.Common.GUI;
 
 namespace Dorveren.SunSystems.V4.App.Interface
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
-using Dorveren.SunSystems.V4.Util;
 
 namespace Dorveren.SunSystems.V4.App.Resources
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Dorveren.SunSystems.App.Model;
-using MDMCode = Dorveren.SunSystems.MenuDisplay.Model;
 
 namespace Dorveren.SunSystems.V4.Menu.Model
 {

@@ -258,7 +258,7 @@ namespace Dorveren.SunSystems.V4.Menu.Model
         /// gets a generated mnemonic, which is not cached. For example, a Url shortcut gets prefix
         /// "YUL" with an empty suffix.
         /// </summary>
-        public Mnemonic GetMnemonic(Locale locale, Locale defaultLocale)
+        public Mnemonic GetMnemonic(Locale locale, Locale defaultLocale = null)
         {
             ArgumentHelper.CheckNotNull("locale", locale);
             

@@ -555,8 +555,13 @@ namespace Dorveren.SunSystems.V4.UI.Calculator
 		public void Exit()
 		{
             // Exit may be called off the form's thread. Invoke re-enters this method on the form's
-            // thread and blocks until the close has run. The form must already exist, which means
-            // ShowCalculatorDialog has run once.
+            // thread and blocks until the close has run. Before ShowCalculatorDialog has run once
+            // there is no form to close, and the exit code is reported here instead.
+            if (_calcUI == null)
+            {
+                SendExitCode();
+                return;
+            }
             if (_calcUI.InvokeRequired)
             {
                 LansaRio.Common.Util.Generic.VoidDelegate exit = new LansaRio.Common.Util.Generic.VoidDelegate(Exit);

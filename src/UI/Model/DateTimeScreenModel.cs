@@ -48,7 +48,7 @@ namespace Dorveren.SunSystems.V4.UI.Model
                     string command = _sunSystemsInstance.MacroManager.GetCommandValue(false);
                     if (_sunSystemsInstance.MacroManager.IsMacroRunning)
                     {
-                        if (Resources.Macro.IsCarriageReturn(command))
+                        if (App.Resources.Macro.IsCarriageReturn(command))
                         {
                             // A carriage-return command answers with a "\0" status. Any other
                             // command replaces the data and switches to the menu screen model.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
-using Dorveren.SunSystems.App.Common;
 
 namespace Dorveren.SunSystems.V4.UI.Model
 {

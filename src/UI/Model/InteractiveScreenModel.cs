@@ -5,17 +5,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Threading;
-using Dorveren.SunSystems.SecurityManagement.Common.Interface;
-using Dorveren.SunSystems.V4.App.Controller;
 using Dorveren.SunSystems.V4.App.Interface;
-using Dorveren.SunSystems.V4.App.Navigation;
-using Dorveren.SunSystems.V4.App.Process;
 using Dorveren.SunSystems.V4.App.Resources;
-using Dorveren.SunSystems.V4.App.Security.Interface;
 using LansaRio.Common.Util.Logging;
 using Dorveren.SunSystems.V4.Common;
-using Dorveren.SunSystems.SetupAssistant.Common;
-using Dorveren.SunSystems.SessionManagement.Server.Common;
 
 namespace Dorveren.SunSystems.V4.UI.Model
 {

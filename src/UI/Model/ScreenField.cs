@@ -3,16 +3,13 @@
 using System;
 using System.Windows.Forms;
 using Dorveren.SunSystems.V4.Model;
-using Dorveren.SunSystems.V4.UIModel.Parser;
 using Dorveren.SunSystems.V4.App.Interface;
 
 using LansaRio.Common.Util.Generic;
 
-using Dorveren.SunSystems.V4.App.Interface.InitialSettings;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using System.Collections.Generic;
-using Dorveren.SunSystems.V4.Model.Settings;
 
 
 namespace Dorveren.SunSystems.V4.UI.Model

@@ -1,19 +1,14 @@
-using Dorveren.RalbeTec.App.UI;
-using Dorveren.RalbeTec.Common;
-using Dorveren.RalbeTec.Common.Config;
-using Dorveren.RalbeTec.V4.Actions;
-using Dorveren.RalbeTec.V4.App.Interface;
-using Dorveren.RalbeTec.V4.Common;
-using Dorveren.RalbeTec.V4.Exceptions;
-using Dorveren.RalbeTec.V4.Resources;
-using Dorveren.RalbeTec.V4.UI.Model;
+using Dorveren.SunSystems.App.UI;
+using Dorveren.SunSystems.V4.Actions;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.Common;
+using Dorveren.SunSystems.V4.Exceptions;
+using Dorveren.SunSystems.V4.UI.Model;
 using LansaRio.Common.GUI.Action;
 using LansaRio.Common.GUI.Action.Model;
 using LansaRio.Common.Util.Generic;
 using LansaRio.Common.Util.Logging;
 using LansaRio.Security.Common;
-using LansaRio.Security.Common.Configuration;
-using LansaRio.Security.Common.Session;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -21,7 +16,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-namespace Dorveren.RalbeTec.V4.UI
+namespace Dorveren.SunSystems.V4.UI
 {
     public class ViewReport : UserControl
     {
@@ -149,10 +144,10 @@ namespace Dorveren.RalbeTec.V4.UI
             // Dictionary.Add throws if two of the action commands are equal or null.
             _actionDictionary = new Dictionary<string, AbstractAction>();
 
-            _actionDictionary.Add(param.PrintReportAction, new ViewReportPrintAction(_model.RalbeTecInstance.MainFrame, this));
-            _actionDictionary.Add(param.ClearReportAction, new ViewReportClearAction(_model.RalbeTecInstance.MainFrame, this));
-            _actionDictionary.Add(param.PageSelectionAction, new ViewReportPageSelectAction(_model.RalbeTecInstance.MainFrame, this));
-            _actionDictionary.Add(param.ReportFindAction, new ViewReportFindAction(_model.RalbeTecInstance.MainFrame, this));
+            _actionDictionary.Add(param.PrintReportAction, new ViewReportPrintAction(_model.SunSystemsInstance.MainFrame, this));
+            _actionDictionary.Add(param.ClearReportAction, new ViewReportClearAction(_model.SunSystemsInstance.MainFrame, this));
+            _actionDictionary.Add(param.PageSelectionAction, new ViewReportPageSelectAction(_model.SunSystemsInstance.MainFrame, this));
+            _actionDictionary.Add(param.ReportFindAction, new ViewReportFindAction(_model.SunSystemsInstance.MainFrame, this));
         }
 
         private void _vScrollBar_Scroll(object sender, ScrollEventArgs e)
@@ -506,7 +501,7 @@ namespace Dorveren.RalbeTec.V4.UI
         private void OnKeyPress(object sender, KeyPressEventArgs e)
         {
             // Enter is swallowed so the read-only view takes no input from it.
-            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.Enter))
+            if (KeyBoardHelper.IsKeyPressed(VirtualKeys.ENTER))
             {
                 e.Handled = true;   // not allow input
             }
@@ -621,17 +616,17 @@ namespace Dorveren.RalbeTec.V4.UI
 
         public void Cancel()
         {
-            _model.RalbeTecInstance.ScreenNode.SearchEnabled = true;
+            _model.SunSystemsInstance.ScreenNode.SearchEnabled = true;
             _isCanceled = true;
         }
 
-        // Called from the eventhandler of the 'Clear' Action, from RalbeTec thread
+        // Called from the eventhandler of the 'Clear' Action, from SunSystems thread
         public void ClearReport()
         {
             _model.CompleteAccept(" ", _clearReportCommand, 81);
         }
 
-        // Called from the eventhandler of the 'Page' Action, from RalbeTec thread
+        // Called from the eventhandler of the 'Page' Action, from SunSystems thread
         public void SelectPage(int page)
         {
             // Select the relevant page - this calls UpdateUI
@@ -901,9 +896,9 @@ namespace Dorveren.RalbeTec.V4.UI
             get { return _defaultPrinter; }
         }
 
-        public RalbeTecInstance RalbeTecInstance
+        public SunSystemsInstance SunSystemsInstance
         {
-            get { return _model.RalbeTecInstance; }
+            get { return _model.SunSystemsInstance; }
         }
 
         public IList<string> Pages
