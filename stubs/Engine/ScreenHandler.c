@@ -873,9 +873,10 @@ static void enter_entry(int amend)
 		snprintf(values[5], sizeof values[5], "%s", e->amount < 0 ? "C" : "D");
 	} else
 		snprintf(values[5], sizeof values[5], "D");
+	/* C: the input fields 1 to 3 (the journal's 5 gets its value from the accept). */
 	clear_screen_area();
 	pnum(4100, 3, 1);
-	pnum(4103, 3, 5);
+	pnum(4103, 3, 3);
 	pset(4111, 4, "0000");
 	call("C");
 	while (i < n) {

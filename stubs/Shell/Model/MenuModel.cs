@@ -127,12 +127,6 @@ namespace Dorveren.SunSystems.App.Model
             }
         }
 
-        internal bool IsSearchable(MenuItem item)
-        {
-            Predicate<MenuItem> handler = IsSearchableMenuItem;
-            return handler == null || handler(item);
-        }
-
         internal void OnGroupChanged(MenuGroup group)
         {
             OnElementsChanged(new MenuGroup[] { group });

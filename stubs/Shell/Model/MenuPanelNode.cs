@@ -15,22 +15,15 @@ namespace Dorveren.SunSystems.App.Model
     /// </summary>
     public class NavigationTarget
     {
-        private readonly NavigationGroup _group;
         private readonly string _title;
 
         public NavigationTarget(NavigationGroup group, string title, Uri uri)
         {
-            _group = group;
             _title = title;
             Uri = uri;
         }
 
-        public NavigationGroup Group
-        {
-            get { return _group; }
-        }
-
-        public string Title
+        internal string Title
         {
             get { return _title; }
         }

@@ -138,7 +138,6 @@ namespace Dorveren.SunSystems.App.Navigation.Model
     public class NavigationNode
     {
         private readonly NavigationGroup _group;
-        private readonly NavigationTarget _target;
         private INavigationPanel _panel;
         private string _nodeTitle;
         private bool _searchEnabled = true;
@@ -146,18 +145,12 @@ namespace Dorveren.SunSystems.App.Navigation.Model
         protected NavigationNode(NavigationGroup group, NavigationTarget target)
         {
             _group = group;
-            _target = target;
             _nodeTitle = target == null ? null : target.Title;
         }
 
         public NavigationGroup Group
         {
             get { return _group; }
-        }
-
-        public NavigationTarget Target
-        {
-            get { return _target; }
         }
 
         /// <summary>

@@ -124,21 +124,14 @@ namespace LansaRio.Security.Common.Principals
     /// </summary>
     public class PropertyTemplate
     {
-        private readonly PrincipalType _type;
         private readonly string _name;
 
         internal PropertyTemplate(PrincipalType type, string name)
         {
-            _type = type;
             _name = name;
         }
 
-        public PrincipalType PrincipalType
-        {
-            get { return _type; }
-        }
-
-        public string Name
+        internal string Name
         {
             get { return _name; }
         }
@@ -272,11 +265,6 @@ namespace LansaRio.Security.Common.Principals
         internal Global(SecurityId id)
         {
             _id = id;
-        }
-
-        public SecurityId Id
-        {
-            get { return _id; }
         }
 
         public PropertyCollection Properties

@@ -42,7 +42,7 @@ namespace Dorveren.SunSystems.App.UI
                     {
                         item.ShortcutKeys = entry.Action.ShortcutKeys;
                     }
-                    Bind(item, entry.Action, true);
+                    Bind(item, entry.Action);
                     items.Add(item);
                 }
             }
@@ -72,7 +72,7 @@ namespace Dorveren.SunSystems.App.UI
             {
                 button.DisplayStyle = ToolStripItemDisplayStyle.Text;
             }
-            Bind(button, entry.Action, true);
+            Bind(button, entry.Action);
             return button;
         }
 
@@ -90,7 +90,7 @@ namespace Dorveren.SunSystems.App.UI
             }
         }
 
-        private static void Bind(ToolStripItem item, AbstractAction action, bool showText)
+        private static void Bind(ToolStripItem item, AbstractAction action)
         {
             item.Text = action.Name;
             item.ToolTipText = action.ToolTip ?? action.Name;

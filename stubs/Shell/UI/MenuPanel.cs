@@ -195,25 +195,55 @@ namespace Dorveren.SunSystems.App.UI
             _updating = true;
             try
             {
-                _groupTabs.SuspendLayout();
-                _groupTabs.TabPages.Clear();
-                _itemLists.Clear();
-                List<MenuGroup> groups = new List<MenuGroup>(_menu.GetMenuGroups());
-                groups.Sort(delegate(MenuGroup x, MenuGroup y) { return x.Sequence.CompareTo(y.Sequence); });
-                foreach (MenuGroup group in groups)
+                // Pages are reused and only surplus ones removed: the tab control is never
+                // emptied while it may be painting.
+                List<MenuGroup> groups = new List<MenuGroup>();
+                foreach (MenuGroup group in _menu.GetMenuGroups())
                 {
-                    if (group.IsHidden)
+                    if (!group.IsHidden)
                     {
-                        continue;
+                        groups.Add(group);
                     }
-                    TabPage page = new TabPage(group.DisplayName);
-                    page.Tag = group;
-                    page.Controls.Add(CreateGroupView(group));
-                    _groupTabs.TabPages.Add(page);
-                    if (group == _menu.SelectedMenuGroup)
+                }
+                groups.Sort(delegate(MenuGroup x, MenuGroup y) { return x.Sequence.CompareTo(y.Sequence); });
+                _groupTabs.SuspendLayout();
+                _itemLists.Clear();
+                for (int i = 0; i < groups.Count; i++)
+                {
+                    TabPage page;
+                    if (i < _groupTabs.TabPages.Count)
                     {
-                        _groupTabs.SelectedTab = page;
+                        page = _groupTabs.TabPages[i];
                     }
+                    else
+                    {
+                        page = new TabPage();
+                        _groupTabs.TabPages.Add(page);
+                    }
+                    page.Text = groups[i].DisplayName;
+                    page.Tag = groups[i];
+                    Control old = page.Controls.Count > 0 ? page.Controls[0] : null;
+                    page.Controls.Add(CreateGroupView(groups[i]));
+                    if (old != null)
+                    {
+                        page.Controls.Remove(old);
+                        old.Dispose();
+                    }
+                }
+                while (_groupTabs.TabPages.Count > groups.Count)
+                {
+                    if (_groupTabs.SelectedIndex >= groups.Count)
+                    {
+                        _groupTabs.SelectedIndex = 0;
+                    }
+                    TabPage surplus = _groupTabs.TabPages[_groupTabs.TabPages.Count - 1];
+                    _groupTabs.TabPages.Remove(surplus);
+                    surplus.Dispose();
+                }
+                int selected = groups.IndexOf(_menu.SelectedMenuGroup);
+                if (selected >= 0)
+                {
+                    _groupTabs.SelectedIndex = selected;
                 }
                 _groupTabs.ResumeLayout();
             }
