@@ -423,8 +423,8 @@ namespace Dorveren.SunSystems.V4
                 // recording and ActiveMacro cleared.
                 _macroFile.AddMacro(_activeMacro, _controller.SunSystemsInstance.IsMultiLingual);
                 ActiveMacro.IsRecording = false;
-                ActiveMacro = null;
                 UpdateStatusBarMessage(LearningStopMesssage);
+                ActiveMacro = null;
             }
         }
 
@@ -702,7 +702,7 @@ namespace Dorveren.SunSystems.V4
         {
             get
             {
-                return Messages.MacroManager_Learning_Stop;
+                return String.Format(Messages.MacroManager_Learning_Stop, ActiveMacro.Name);
             }
         }
 

@@ -59,10 +59,11 @@ namespace Dorveren.SunSystems.V4.Actions
 
 		protected override void ExecuteAction()
 		{
-			// A caller may set Target beforehand; otherwise the selected group is shown.
+			// A caller may set Target beforehand; otherwise the current selection (or, with none,
+			// the selected group) is shown.
 			if (_target == null)
 			{
-				_target = _menu.SelectedMenuGroup;
+				node_SelectionChanged(this, EventArgs.Empty);
 			}
 
 			if (_target is MenuGroup)

@@ -54,7 +54,7 @@ namespace Dorveren.SunSystems.V4.Model
         public override int GetHashCode()
         {
             int result = 17;
-            EqualsHelper.HashCode(this._locale, ref result);
+            EqualsHelper.HashCode(this._locale == null ? null : (object)this._locale.LangCode, ref result);
             EqualsHelper.HashCode(this.Prefix, ref result);
             EqualsHelper.HashCode(this.Suffix, ref result);
             return result;
@@ -67,9 +67,10 @@ namespace Dorveren.SunSystems.V4.Model
             var that = obj as Mnemonic;
             if (that == null) return false;
 
-            // Locales are compared by reference. Two mnemonics with the same texts but different
-            // Locale instances are therefore not equal.
-            if (!ReferenceEquals(this._locale, that._locale)) return false;
+            // Locales are compared by language code, so a mnemonic restored with its own Locale
+            // instance still equals one made with the controller's.
+            if (!ReferenceEquals(this._locale, that._locale) && (this._locale == null || that._locale == null
+                || this._locale.LangCode != that._locale.LangCode)) return false;
 
             if (!Equals(this.Prefix, that.Prefix)) return false;
 

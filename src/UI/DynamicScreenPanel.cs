@@ -149,7 +149,9 @@ namespace Dorveren.SunSystems.V4.UI
             _template = template;
             _isBeforeAccept = true;
            
-            // Ensure we don't use the old view report.
+            // Ensure we don't use the old view report, and stop its parser thread.
+            if (_viewReport != null)
+                _viewReport.PerformClose();
             _viewReport = null;
         }
 

@@ -359,6 +359,7 @@ public class FreeFormatDialog : System.Windows.Forms.Form
     {
         string text = this._macrosCbx.Text.ToUpper();
         Macro macro = this._macroManager.GetMacro(text);
+        Console.Error.WriteLine("JOBSE-DBG run text=[" + text + "] macro=" + (macro != null) + " params=" + this._parameters.Count + " setting=" + this._isSettingParams);
         if (macro != null)
         {
             // Each Run press answers one parameter. The macro runs only on the press after the
@@ -453,6 +454,8 @@ public class FreeFormatDialog : System.Windows.Forms.Form
     /// caused by that click is affected.
     /// </summary>
     private void OnFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+    { Console.Error.WriteLine("JOBSE-DBG closing pressed=" + this._isRunBtnPressed + " setting=" + this._isSettingParams + " reason=" + e.CloseReason); OnFormClosing2(sender, e); }
+    private void OnFormClosing2(object sender, System.Windows.Forms.FormClosingEventArgs e)
     {
         if (this._isRunBtnPressed)
         {

@@ -216,7 +216,8 @@ namespace Dorveren.SunSystems.V4.UI
 		{
 			switch (this._dialog.Result.MessageDialogResult)
 			{
-			    // NoResult maps to a space, and any unmapped result maps to "!".
+			    // NoResult maps to a space. A typed key (result None) is returned as typed, and any
+			    // other unmapped result maps to "!".
 			    case MessageDialogResult.NoResult:
 			        this._resultStatus = " ";
 			        break;
@@ -230,7 +231,7 @@ namespace Dorveren.SunSystems.V4.UI
 			        this._resultStatus = this._dialog.Result.KeyValue;
 			        break;
 			    default:
-			        this._resultStatus = "!";
+			        this._resultStatus = this._dialog.Result.KeyValue ?? "!";
 			        break;
 			}
 		}

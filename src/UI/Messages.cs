@@ -220,11 +220,11 @@ namespace Dorveren.SunSystems.V4.UI {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} To: {1} From: {2}.
+        ///   Looks up a localized string similar to Macro: {0}.
         /// </summary>
         internal static string FreeFormatDebugDialog_MacroNameFormat {
-            // The text takes three placeholders, {0} to {2}. A translation may reorder them, but
-            // an index above {2} makes string.Format throw FormatException.
+            // The text takes one placeholder, {0}, the macro name: the dialog formats it with that
+            // alone, so an index above {0} makes string.Format throw FormatException.
             get {
                 return ResourceManager.GetString("FreeFormatDebugDialog.MacroNameFormat", resourceCulture);
             }

@@ -53,7 +53,7 @@ namespace Dorveren.SunSystems.V4.UI
         /// The provider the node's search box goes through: the text typed is accepted in the
         /// screen's selection field.
         /// </summary>
-        public ISearchProvider SearchProvider
+        public override ISearchProvider SearchProvider
         {
             get { return _searchProvider; }
         }

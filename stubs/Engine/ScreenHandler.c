@@ -381,16 +381,21 @@ static char *format_date(char *out)
 
 static int parse_date(const char *s)
 {
-	int a, b, c;
+	static const int days[12] = { 31, 29, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
+	int a, b, c, d, m, y;
 	if (sscanf(s, "%d%*[/.-]%d%*[/.-]%d", &a, &b, &c) != 3)
 		return 0;
 	if (db_format == 'A') {
-		month = a; day = b; year = c;
+		m = a; d = b; y = c;
 	} else if (db_format == 'C') {
-		year = a; month = b; day = c;
+		y = a; m = b; d = c;
 	} else {
-		day = a; month = b; year = c;
+		d = a; m = b; y = c;
 	}
+	if (y < 1900 || y > 9999 || m < 1 || m > 12 || d < 1 || d > days[m - 1]
+		|| (m == 2 && d == 29 && (y % 4 != 0 || (y % 100 == 0 && y % 400 != 0))))
+		return 0;
+	year = y; month = m; day = d;
 	return 1;
 }
 
@@ -412,8 +417,9 @@ static void do_open(void)
 	pset(136, 21, db_name);
 	pset(330, 9, "2.,   5:2");
 	pset(350, 5, "N0101");
-	pset(1495, 5, "LP1");
-	pset(1674, 25, "Stand-in printer");
+	/* No printer of its own: a blank name makes the front end use the default printer. */
+	pset(1495, 5, "");
+	pset(1674, 25, "");
 	P[2270] = db_format;
 	pset(2271, 10, format_date(date));
 	sprintf(date, "%04d%02d01", year, month);
@@ -684,11 +690,14 @@ static int action_loop(action_fn on_action)
 		upper(code);
 		if (st == '!' || (code[0] == main_key && code[1] == 0))
 			return R_MENU;
+		/* &: the View action (101) queries from the action field; the screen handles it. */
+		if (st == '&')
+			snprintf(code, sizeof code, "&");
 		if (code[0] == exit_key && code[1] == 0)
 			return R_EXIT;
 		if (code[0] == 0)
 			continue;
-		st = do_select(code);
+		st = st == '&' ? 'S' : do_select(code);
 		if (st == 'R') {
 			memcpy(pending_sel, D, 19);
 			return R_SWITCH;
@@ -898,15 +907,25 @@ static void enter_entry(int amend)
 			continue;
 		}
 		if (st == '.' || st == '=' || st == ':') {
-			if (entry_count > 0) {
+			/* '.' and '=' copy this field of the last entry; ':' this field and the ones after
+			 * it, which are shown and taken as entered. */
+			int j, to = st == ':' ? n : i + 1;
+			for (j = i; j < to && entry_count > 0; j++) {
 				struct entry *last = &entries[entry_count - 1];
+				f = list[j];
 				if (f == 1)
 					snprintf(values[1], sizeof values[1], "%s", last->code);
 				else if (f == 2)
 					snprintf(values[2], sizeof values[2], "%s", last->text);
 				else if (f == 3)
-					format_amount(labs(last->amount), values[3]);
+					format_amount(journal ? labs(last->amount) : last->amount, values[3]);
+				else if (f == 5)
+					snprintf(values[5], sizeof values[5], "%s", last->amount < 0 ? "C" : "D");
+				if (st == ':')
+					do_display(0, f, values[f]);
 			}
+			if (st == ':' && entry_count > 0)
+				i = n;
 			continue;
 		}
 		snprintf(values[f], sizeof values[f], "%s", val);
@@ -1049,12 +1068,28 @@ static int entry_screen(const char *id)
 }
 
 /* FN LQ: balance of an account chosen through the query pop-up. */
-static void ledger_query(void)
+static void show_balance(const char *code, struct account *acc)
 {
-	char code[DATA_SIZE + 1] = "", text[80], amount[32];
-	struct account *acc;
+	char text[80], amount[32];
 	long sum = 0;
 	int i, count = 0;
+
+	for (i = 0; i < entry_count; i++)
+		if (strcmp(entries[i].code, code) == 0) {
+			sum += entries[i].amount;
+			count++;
+		}
+	do_display(0, 1, code);
+	do_display(0, 2, acc->name);
+	do_display(0, 3, format_amount(sum, amount));
+	snprintf(text, sizeof text, "%d entries", count);
+	do_display(0, 4, text);
+}
+
+static void ledger_query(void)
+{
+	char code[DATA_SIZE + 1] = "";
+	struct account *acc;
 	char st;
 
 	for (;;) {
@@ -1073,21 +1108,22 @@ static void ledger_query(void)
 			break;
 		do_message(1004);
 	}
-	for (i = 0; i < entry_count; i++)
-		if (strcmp(entries[i].code, code) == 0) {
-			sum += entries[i].amount;
-			count++;
-		}
-	do_display(0, 2, acc->name);
-	do_display(0, 3, format_amount(sum, amount));
-	snprintf(text, sizeof text, "%d entries", count);
-	do_display(0, 4, text);
+	show_balance(code, acc);
 }
 
 static int query_action(const char *code)
 {
+	char chosen[DATA_SIZE + 1];
+	struct account *acc;
+
 	if (code[0] == 'Q')
 		ledger_query();
+	else if (code[0] == '&') {
+		/* View: the account query from the action field, then the balance of the one chosen. */
+		query_popup("", chosen);
+		if ((acc = find_account(chosen)) != NULL)
+			show_balance(chosen, acc);
+	}
 	return -1;
 }
 
@@ -1139,7 +1175,7 @@ static int print_screen(const char *id)
 {
 	char printer[26];
 	do_template(id);
-	do_display(0, 1, pget(1674, 25, printer));
+	do_display(0, 1, pget(1674, 25, printer)[0] != 0 ? printer : "Default printer");
 	windows_print();
 	return action_loop(print_action);
 }
@@ -1533,9 +1569,14 @@ static int logon_date(void)
 	do_display(0, 18, "Version 4.4 (stand-in engine)");
 	do_display(0, 19, "Registered usage: 5 operators");
 	do_display(0, 20, "Serial No 440001");
+	/* A date that is not valid gets the date screen again, message 68, and field 1. */
 	st = do_accept(0, 1, format_date(date));
-	if (st == ' ' && !parse_date(val))
-		do_message(1013);
+	while (st == ' ' && !parse_date(val)) {
+		snprintf(date, sizeof date, "%s", val);
+		do_template("SG01");
+		do_message(68);
+		st = do_accept(0, 1, date);
+	}
 	do_open();
 	return R_MENU;
 }

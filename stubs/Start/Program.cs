@@ -23,6 +23,12 @@ namespace Dorveren.SunSystems.App
         private static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // An exception the program leaves to the host on the UI thread (as the URL preview's
+            // URLLinkExecutionException) is reported to the user.
+            Application.ThreadException += delegate(object sender, ThreadExceptionEventArgs e)
+            {
+                LansaRio.Common.GUI.Error.ErrorReporter.ShowError(e.Exception);
+            };
 
             ApplicationContext context = new ApplicationContext(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, USERS_FILE));
             SunSystems4Controller controller = new SunSystems4Controller();

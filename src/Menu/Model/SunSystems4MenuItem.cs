@@ -411,7 +411,9 @@ namespace Dorveren.SunSystems.V4.Menu.Model
         #region Clone
         public virtual SunSystems4MenuItem Clone()
         {
-            SunSystems4MenuItem clone = new SunSystems4MenuItem(_controller, this.Name, this.SysName, this.Code, this.IconType);
+            // The names set explicitly are copied; names taken from the texts stay so in the clone,
+            // so a text set on the clone shows as its name.
+            SunSystems4MenuItem clone = new SunSystems4MenuItem(_controller, base.Name, base.SysName, this.Code, this.IconType);
             clone._icon = this._icon;
 
             // Texts and mnemonics are first copied into the clone's own new Function. Assigning

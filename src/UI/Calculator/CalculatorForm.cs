@@ -128,8 +128,8 @@ namespace Dorveren.SunSystems.V4.UI.Calculator
         /// <param name="e">The <see cref="FormClosedEventArgs"/> instance containing the event data.</param>
         private void OnFormClosed(object sender, FormClosedEventArgs e)
         {
-            // Hide raises no FormClosed, so closing through the window frame ends here while
-            // Escape goes through CloseCalculator. Each path sends the exit code once.
+            // Closing through the window frame and through CloseCalculator both end here, so the
+            // exit code is sent once.
             _controller.SendExitCode();
         }
         #endregion
@@ -140,12 +140,10 @@ namespace Dorveren.SunSystems.V4.UI.Calculator
         /// </summary>
         public void CloseCalculator()
         {
-            // Hide does not raise FormClosed, so this path has to send the exit code itself.
-            _controller.SendExitCode();
-
-            // Hide, not Close, keeps the form and its controls undisposed, so the same instance
-            // can be shown again.
-            Hide();
+            // Ending the modal dialog through DialogResult hides the form without disposing it, so
+            // the same instance can be shown again, and raises FormClosed, which sends the exit
+            // code. (Hide alone ends ShowDialog but leaves the frame disabled under Mono.)
+            DialogResult = DialogResult.Cancel;
         }
 
         /// <summary>

@@ -34,14 +34,17 @@ namespace Dorveren.SunSystems.V4.UI.Model
         {
             if (pars.FieldNumber == 1)
             {
-                // After message 68, a failed logon date ends the request here. FieldNumber is not
-                // advanced, so field 1 is accepted again.
-                if (_sunSystemsInstance.LastMessageNum == 68 && !SetLogonDate(pars, data))
+                // After message 68 the logon date comes from the dialog only. A failed one ends
+                // the request here; FieldNumber is not advanced, so field 1 is accepted again.
+                if (_sunSystemsInstance.LastMessageNum == 68)
                 {
-                    log.Warn("User cancel on the logon date form!");
-                    return 0;
+                    if (!SetLogonDate(pars, data))
+                    {
+                        log.Warn("User cancel on the logon date form!");
+                        return 0;
+                    }
                 }
-                if (_sunSystemsInstance.MacroManager.IsMacroRunning)
+                else if (_sunSystemsInstance.MacroManager.IsMacroRunning)
                 {
                     // Fetching a command can end the macro, so IsMacroRunning is checked again. If
                     // the macro has ended, the typed date is used instead.

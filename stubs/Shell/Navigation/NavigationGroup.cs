@@ -214,6 +214,15 @@ namespace Dorveren.SunSystems.App.Navigation.Model
         }
 
         /// <summary>
+        /// The provider the frame's search box goes through while the node is on screen; null
+        /// when the node has none (the typed text is then executed as a menu item).
+        /// </summary>
+        public virtual ISearchProvider SearchProvider
+        {
+            get { return null; }
+        }
+
+        /// <summary>
         /// Whether the frame's search box takes input while the node is on screen.
         /// </summary>
         public bool SearchEnabled

@@ -586,8 +586,8 @@ namespace Dorveren.SunSystems.App.UI
 
     /// <summary>
     /// The navigator's search box. Its keys go to the key handler with the typed text as input;
-    /// an Enter the handler leaves builds the handler's menu item from the text and executes it
-    /// in the active group.
+    /// an Enter the handler leaves goes to the shown node's search provider, or else builds the
+    /// handler's menu item from the text and executes it in the active group.
     /// </summary>
     public class SearchControl : UserControl
     {
@@ -651,7 +651,15 @@ namespace Dorveren.SunSystems.App.UI
                 e.Handled = true;
                 e.SuppressKeyPress = true;
                 NavigationGroup group = _frame.Context.NavigationContext.ActiveGroup;
-                if (group != null)
+                NavigationNode node = group == null ? null : group.CurrentNode;
+                if (node != null && node.SearchProvider != null)
+                {
+                    // The shown node searches the typed code itself (item codes, not names).
+                    _textBox.Text = String.Empty;
+                    node.SearchProvider.Search(SearchMode.MENUITEMID, text);
+                    node.SearchProvider.Execute(null);
+                }
+                else if (group != null)
                 {
                     MenuItem item = keyHandler.BuildMenuItem(text);
                     _textBox.Text = String.Empty;

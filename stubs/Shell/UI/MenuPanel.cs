@@ -22,6 +22,7 @@ namespace Dorveren.SunSystems.App.UI
         private readonly ContextMenuStrip _contextMenu = new ContextMenuStrip();
         private readonly List<ListView> _itemLists = new List<ListView>();
         private MenuModel _model;
+        private MenuCategory _selectedCategory;
         private ActionModelMenu _categoriesActionModel;
         private int _categoryColumns = 4;
         private bool _updating;
@@ -111,6 +112,7 @@ namespace Dorveren.SunSystems.App.UI
             {
                 if (clearSelection)
                 {
+                    _selectedCategory = null;
                     foreach (ListView list in _itemLists)
                     {
                         list.SelectedItems.Clear();
@@ -150,6 +152,11 @@ namespace Dorveren.SunSystems.App.UI
                     foreach (ListViewItem listItem in list.SelectedItems)
                     {
                         selected.Add((ISelectable)listItem.Tag);
+                    }
+                    // A category is selected by a click on its box, outside its items.
+                    if (list.Tag == _selectedCategory && selected.Count == 0)
+                    {
+                        selected.Add(_selectedCategory);
                     }
                 }
             }
@@ -251,6 +258,9 @@ namespace Dorveren.SunSystems.App.UI
             {
                 _updating = false;
             }
+            // The views are new, so nothing is selected any more.
+            _selectedCategory = null;
+            _node.OnSelectionChanged();
         }
 
         private Control CreateGroupView(MenuGroup group)
@@ -275,6 +285,7 @@ namespace Dorveren.SunSystems.App.UI
                 box.Dock = DockStyle.Fill;
                 box.Height = 180;
                 box.ContextMenuStrip = _contextMenu;
+                box.MouseDown += delegate { SelectCategory(category); };
 
                 ListView list = new ListView();
                 list.View = View.List;
@@ -304,6 +315,7 @@ namespace Dorveren.SunSystems.App.UI
                     list.Items.Add(listItem);
                 }
                 list.ItemActivate += OnItemActivate;
+                list.MouseDown += OnItemListMouseDown;
                 list.SelectedIndexChanged += OnItemSelectionChanged;
                 box.Controls.Add(list);
                 _itemLists.Add(list);
@@ -328,6 +340,36 @@ namespace Dorveren.SunSystems.App.UI
                 MenuItem item = (MenuItem)list.SelectedItems[0].Tag;
                 item.Execute(_node.Group);
             }
+        }
+
+        /// <summary>
+        /// The categories share one selection: a click without Ctrl or Shift clears the other
+        /// categories' selected items.
+        /// </summary>
+        private void OnItemListMouseDown(object sender, MouseEventArgs e)
+        {
+            _selectedCategory = null;
+            if ((Control.ModifierKeys & (Keys.Control | Keys.Shift)) != 0)
+            {
+                return;
+            }
+            foreach (ListView list in _itemLists)
+            {
+                if (list != sender)
+                {
+                    list.SelectedItems.Clear();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes the category the selection, in place of any selected items.
+        /// </summary>
+        private void SelectCategory(MenuCategory category)
+        {
+            SelectMenuItem(null, true);
+            _selectedCategory = category;
+            _node.OnSelectionChanged();
         }
 
         private void OnItemSelectionChanged(object sender, EventArgs e)

@@ -83,10 +83,15 @@ namespace Dorveren.SunSystems.App.UI
         }
 
         /// <summary>
-        /// Shows the element's values.
+        /// Shows the element's values: an item's name.
         /// </summary>
         protected virtual void FillContents()
         {
+            Model.MenuItem item = _backendItem as Model.MenuItem;
+            if (item != null)
+            {
+                ItemName = item.Name ?? String.Empty;
+            }
         }
 
         /// <summary>
@@ -101,9 +106,13 @@ namespace Dorveren.SunSystems.App.UI
             return new List<ValidationError>();
         }
 
+        /// <summary>
+        /// The errors found, or null when there are none.
+        /// </summary>
         public ValidationError[] ValidateContents()
         {
-            return PerformValidation().ToArray();
+            List<ValidationError> errors = PerformValidation();
+            return errors.Count == 0 ? null : errors.ToArray();
         }
 
         protected override void OnLoad(EventArgs e)

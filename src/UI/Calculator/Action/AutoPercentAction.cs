@@ -38,9 +38,9 @@ namespace Dorveren.SunSystems.V4.UI.Calculator.Action
         {
             // Splits on the first character of the Percent code.
             String[] str = code.Split(CalculatorCodes.Percent.ToCharArray()[0]);
-            // The body runs only when nothing comes before the first '%'. The OutputNum setter
-            // turns the empty str[0] into "0" before it is parsed.
-            if (string.IsNullOrEmpty(str[0]))
+            // The body runs when a number comes before the first '%': "15%" puts 15 in the output
+            // and replaces it with 15 percent of FirstNum.
+            if (!string.IsNullOrEmpty(str[0]))
             {
                 Calculator.OutputNum = str[0];
                 IMathOperation op = Calculator.GetMathOperation(CalculatorCodes.Percent);

@@ -691,7 +691,7 @@ namespace Dorveren.SunSystems.V4.UI
 
                 int line = result.Line - currentLineIndex;
 
-                if (line > _lineCaptivity || line < 0)
+                if (line >= _lineCaptivity || line < 0)
                 {   // the line number is out of range in screen.
                     // Scrolling puts the matched line at the top of the view, so the column alone
                     // is already the offset into the displayed text.

@@ -40,6 +40,9 @@ namespace LansaRio.Common.GUI.Controls
         public BaseModalDialog()
         {
             _okButton.Text = "OK";
+            // OK closes a modal dialog even when OkPressed does not (as a read-only view's does);
+            // the close is then refused while ValidateContents finds errors.
+            _okButton.DialogResult = DialogResult.OK;
             _okButton.Click += delegate { OkPressed(); };
             _cancelButton.Text = "Cancel";
             _cancelButton.DialogResult = DialogResult.Cancel;

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.UI;
+using LansaRio.Common.Util.CommandLine;
+using LansaRio.Security.Common;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4.Model
+{
+    /// <summary>
+    /// The host's start of the controller: sign-in (also by a command-line macro), the user
+    /// check before the engine starts, and the exit request.
+    /// </summary>
+    [TestFixture]
+    public class SunSystems4Controller_Test
+    {
+        private const string ROOT_MEMBER = "<member group=\"E0EDD07C-642F-4FDF-ADF1-7A394D66D6D3\" />";
+        private string _dir;
+        private Dorveren.SunSystems.App.ApplicationContext _context;
+        private SunSystems4Controller _controller;
+
+        [SetUp]
+        public void SetUp()
+        {
+            _dir = Path.Combine(Path.GetTempPath(), "ctl_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(_dir, "users.xml"));
+            File.WriteAllText(Path.Combine(_dir, "T.MDF"),
+                "[AUTO]01 =\r\nOPERATOR\r\noperator\r\nDE\r\n\r\n[BADPW]01 =\r\nOPERATOR\r\nwrong\r\nDE\r\n\r\n[STAR]01 =\r\n*\r\n*\r\nRP\r\n");
+            _controller = new SunSystems4Controller();
+            // The install directory is the host program's folder; here it is the temporary one.
+            typeof(SunSystems4Controller).GetField("_installDir", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(_controller, _dir);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private void PreInitialize(params string[] args)
+        {
+            _context = new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
+            CommandLine commandLine = new CommandLine();
+            _controller.AddCommandLineArguments(commandLine);
+            commandLine.Parse(args);
+            Assert.IsTrue(_controller.PreInitialize(_context));
+        }
+
+        /// <summary>
+        /// The macro's first two lines sign in ("*" twice skips the sign-in) and the macro goes on
+        /// after them; lines that fail to sign in leave the user to the sign-in dialog and the
+        /// macro at its start. An unknown macro is not started.
+        /// </summary>
+        [TestCase("AUTO", "OPERATOR", "DE")]
+        [TestCase("BADPW", null, "OPERATOR")]
+        [TestCase("STAR", null, "RP")]
+        [TestCase("NOSUCH", null, null)]
+        public void CommandLineMacroSignsInWithItsFirstTwoLines(string name, string user, string nextLine)
+        {
+            PreInitialize("T.MDF,I," + name);
+            Assert.AreEqual(user, _context.User == null ? null : _context.User.UserName);
+            Assert.AreEqual(nextLine, _controller.MacroManager.ActiveMacro == null ? null : _controller.MacroManager.ActiveMacro.CurrentLine);
+        }
+
+        /// <summary>
+        /// A signed-in user who is not a direct member of the program's users group is refused
+        /// before the engine is started.
+        /// </summary>
+        [Test]
+        public void InitializeRefusesAUserOutsideTheProgramsGroup()
+        {
+            string users = Path.Combine(_dir, "users.xml");
+            string text = File.ReadAllText(users);
+            int first = text.IndexOf(ROOT_MEMBER);
+            File.WriteAllText(users, text.Remove(first, ROOT_MEMBER.Length));
+            PreInitialize();
+            Assert.IsTrue(_context.SecurityPool.Authenticate("OPERATOR", "operator"));
+            Assert.Throws<InsufficientPermissionException>(delegate { _controller.Initialize(_context); });
+            Assert.IsNull(_controller.SunSystemsInstance);
+        }
+
+        /// <summary>
+        /// With a function open at its action field, an exit request closes only the function and
+        /// the frame stays open.
+        /// </summary>
+        [Test]
+        public void ExitWithAFunctionOpenClosesOnlyTheFunction()
+        {
+            PreInitialize();
+            SunSystemsInstance instance = new SunSystemsInstance(_controller, "V");
+            typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(_controller, instance);
+            // The engine has opened and waits on the function's action field (80).
+            typeof(SunSystemsInstance).GetField("_closedownState", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(instance, ClosedownState.Open);
+            typeof(SunSystemsInstance).GetField("_acceptField", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(instance, 80);
+            instance.ActivateMenuScreenModel();
+            instance.IsMenuActive = false;
+            SunSystemsInstance.IsActionInProgress = false;
+            ScreenNavigationNode node = new ScreenNavigationNode(_controller, _context.NavigationContext.AddGroup(), null);
+
+            Assert.IsFalse(_controller.IsOkToExit());
+            Assert.AreEqual(ClosedownState.CloseFunction, instance.ClosedownState);
+            Assert.IsTrue(node.IsClosing);
+        }
+    }
+}
