@@ -470,7 +470,8 @@ namespace Dorveren.SunSystems.V4.Model {
             }
          }
          log.Debug("Not load Sun.ini file from "+ sunIniFile);
-         return true;
+         // Without the file the caller falls back to its built-in font.
+         return false;
       }
 
       private string GetSunIniFilePath() {

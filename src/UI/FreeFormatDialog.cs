@@ -41,7 +41,7 @@ public class FreeFormatDialog : System.Windows.Forms.Form
     private bool _isSettingParams;
 
     /// <summary>
-    /// This is set on each Run click and read once by OnFormClosing.
+    /// This is set on each Run click that closes the form and read once by OnFormClosing.
     /// </summary>
     private bool _isRunBtnPressed;
 
@@ -185,6 +185,17 @@ public class FreeFormatDialog : System.Windows.Forms.Form
         // The debug and log options appear only in run mode.
         this._debugCbx.Visible = this.IsRunMacro;
         this._logCbx.Visible = this.IsRunMacro;
+        this.SetRunButtonResult(this.IsRunMacro && this._parameters.Count > 0);
+    }
+
+    /// <summary>
+    /// Mono closes a modal form from the button's DialogResult before the Click handler runs, so
+    /// OnFormClosing cannot yet know that a parameter prompt follows. A Run press that only
+    /// prompts therefore carries no DialogResult.
+    /// </summary>
+    private void SetRunButtonResult(bool isPromptNext)
+    {
+        this._runBtn.DialogResult = isPromptNext ? DialogResult.None : DialogResult.OK;
     }
 
     private void _cancelBtn_Click(object sender, System.EventArgs e)
@@ -290,7 +301,8 @@ public class FreeFormatDialog : System.Windows.Forms.Form
 
     private void _runBtn_Click(object sender, System.EventArgs e)
     {
-        this._isRunBtnPressed = true;
+        // Only a press that closes the form sets it, so a prompting press leaves no stale flag.
+        this._isRunBtnPressed = this._runBtn.DialogResult != DialogResult.None;
         if (this.IsRunMacro)
         {
             this.HandleRunMacroRequest(this._fieldLength);
@@ -324,7 +336,7 @@ public class FreeFormatDialog : System.Windows.Forms.Form
             {
                 // "Y" deletes the old macro and starts a fresh one by setting IsRecording
                 // directly. "N" offers deletion only. Any other answer cancels.
-                string result = this._macroManager.ShowMessageDialog(Messages.FreeFormtDialog_MacroExist, "W", "124");
+                string result = this._macroManager.ShowMessageDialog(string.Format(Messages.FreeFormtDialog_MacroExist, text), "W", "124");
                 if (result.Equals("Y"))
                 {
                     this._macroManager.DeleteMacro(macro.Name);
@@ -359,7 +371,6 @@ public class FreeFormatDialog : System.Windows.Forms.Form
     {
         string text = this._macrosCbx.Text.ToUpper();
         Macro macro = this._macroManager.GetMacro(text);
-        Console.Error.WriteLine("JOBSE-DBG run text=[" + text + "] macro=" + (macro != null) + " params=" + this._parameters.Count + " setting=" + this._isSettingParams);
         if (macro != null)
         {
             // Each Run press answers one parameter. The macro runs only on the press after the
@@ -419,6 +430,7 @@ public class FreeFormatDialog : System.Windows.Forms.Form
         {
             this._isSettingParams = false;
         }
+        this.SetRunButtonResult(this._isSettingParams && this._parameters.Count > 1);
         return this._isSettingParams;
     }
 
@@ -454,8 +466,6 @@ public class FreeFormatDialog : System.Windows.Forms.Form
     /// caused by that click is affected.
     /// </summary>
     private void OnFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
-    { Console.Error.WriteLine("JOBSE-DBG closing pressed=" + this._isRunBtnPressed + " setting=" + this._isSettingParams + " reason=" + e.CloseReason); OnFormClosing2(sender, e); }
-    private void OnFormClosing2(object sender, System.Windows.Forms.FormClosingEventArgs e)
     {
         if (this._isRunBtnPressed)
         {

@@ -178,7 +178,8 @@ namespace Dorveren.SunSystems.V4.UI
 			this._dialog.ShowMessage();
 
 			// Don't close dialog in this thread. it would be closed in the main UI thread by other method.
-			if(!this._sunSystemsInstance.MacroManager.IsMacroRunning || IsKeyBoardMessage)
+			// A paused macro still counts as running, but the user answers the dialog.
+			if(!this._sunSystemsInstance.MacroManager.IsMacroRunning || this._sunSystemsInstance.MacroManager.IsMacroPaused || IsKeyBoardMessage)
 			{
 				// A resume answer is replaced by the first character of the next macro line, and
 				// that line is consumed.

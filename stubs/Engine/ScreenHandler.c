@@ -612,17 +612,20 @@ static void build_report(int page_length)
 }
 
 /* VR records: (1,1) page length, one record per line, "/" page breaks, (0,0) the printer. */
+static int report_lines = 20;
+
 static void view_report(void)
 {
-	char printer[26];
+	char printer[26], length[8];
 	long line = 2;
 	int i;
 
-	build_report(20);
+	build_report(report_lines);
 	clear_screen_area();
 	pnum(4100, 9, 1);
 	P[4109] = '1';
-	dset("/20");
+	snprintf(length, sizeof length, "/%d", report_lines);
+	dset(length);
 	call("VR");
 	for (i = 0; i < line_count && status() != '!'; i++) {
 		clear_screen_area();
@@ -1153,13 +1156,26 @@ static int report_action(const char *code)
 	return -1;
 }
 
+/* SS RP: the page length is accepted first (10 to 66 lines), then the report is viewed. */
 static int report_screen(const char *id)
 {
 	char text[80];
+	char st;
 	do_template(id);
 	snprintf(text, sizeof text, "%s (%s)", db_name, db);
 	do_display(0, 1, text);
-	view_report();
+	snprintf(text, sizeof text, "%d", report_lines);
+	while ((st = do_accept(0, 2, text)) != '!') {
+		if (st == 'B')
+			continue;
+		snprintf(text, sizeof text, "%s", val);
+		if (atoi(text) >= 10 && atoi(text) <= 66) {
+			report_lines = atoi(text);
+			view_report();
+			break;
+		}
+		do_message(1022);
+	}
 	return action_loop(report_action);
 }
 

@@ -1412,7 +1412,6 @@ namespace Dorveren.SunSystems.V4.App.Interface
 				}
 
 				param.LastFieldValid = " ";
-				Console.WriteLine("DBGD accept " + _activeScreenModel.GetType().Name + " f=" + param.FieldNumber + " last=" + _lastMessageNum);
 				int rc = _activeScreenModel.Accept(param, _activeData);
 				BackupFieldParameters(param);
 				return rc;

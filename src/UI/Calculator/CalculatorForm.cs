@@ -142,8 +142,16 @@ namespace Dorveren.SunSystems.V4.UI.Calculator
         {
             // Ending the modal dialog through DialogResult hides the form without disposing it, so
             // the same instance can be shown again, and raises FormClosed, which sends the exit
-            // code. (Hide alone ends ShowDialog but leaves the frame disabled under Mono.)
-            DialogResult = DialogResult.Cancel;
+            // code. (Hide alone ends ShowDialog but leaves the frame disabled under Mono.) A form
+            // not on screen raises no FormClosed, so the exit code is sent here.
+            if (Modal)
+            {
+                DialogResult = DialogResult.Cancel;
+            }
+            else
+            {
+                _controller.SendExitCode();
+            }
         }
 
         /// <summary>

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using Dorveren.SunSystems.V4.Model;
+using LansaRio.Common.Util.CommandLine;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4.App.Interface
+{
+    /// <summary>
+    /// Engine callbacks of a back-end screen, made the way the engine makes them: the action code,
+    /// the parameter block and the data block go to the instance's callback.
+    /// </summary>
+    [TestFixture]
+    public class SunSystemsInstance_Test
+    {
+        private string _dir;
+        private SunSystemsInstance _instance;
+        private IntPtr _action, _param, _data;
+
+        [SetUp]
+        public void SetUp()
+        {
+            _dir = Path.Combine(Path.GetTempPath(), "ssi_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            string users = Path.Combine(_dir, "users.xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
+            SunSystems4Controller controller = new SunSystems4Controller();
+            controller.AddCommandLineArguments(new CommandLine());
+            controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
+            _instance = new SunSystemsInstance(controller, "V");
+            _action = Marshal.AllocHGlobal(2);
+            _param = Marshal.AllocHGlobal(5000);
+            _data = Marshal.AllocHGlobal(160);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            SunSystemsInstance.IsActionInProgress = false;
+            Marshal.FreeHGlobal(_action);
+            Marshal.FreeHGlobal(_param);
+            Marshal.FreeHGlobal(_data);
+            Directory.Delete(_dir, true);
+        }
+
+        private static void Write(IntPtr block, int offset, string text)
+        {
+            for (int i = 0; i < text.Length; i++)
+            {
+                Marshal.WriteByte(block, offset + i, (byte)text[i]);
+            }
+        }
+
+        private void Call(string action)
+        {
+            Write(_action, 0, action.PadRight(2));
+            typeof(SunSystemsInstance).GetMethod("Callback", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(_instance, new object[] { _action, _param, _data });
+        }
+
+        /// <summary>
+        /// F formats the amount area of a numeric amount field (type 9, justification A) for the
+        /// screen: grouped with the field's decimals and right-aligned in the field. A value too
+        /// long for the field keeps its rightmost characters and reports an error; other field
+        /// types come back empty.
+        /// </summary>
+        [TestCase("9", 14, "      1,234.56", " ")]
+        [TestCase("9", 6, "234.56", "E")]
+        [TestCase("X", 14, "", " ")]
+        public void FormatCallFormatsTheAmountForTheField(string type, int length, string expected, string status)
+        {
+            Write(_param, 0, new string(' ', 5000));
+            Write(_data, 0, new string(' ', 160));
+            // Field 3, its length, type, justification A, decimals 2; amount 1234.56.
+            Write(_param, 4100, "003" + length.ToString("00") + type + "A  2");
+            Write(_data, 62, "000000000001234560");
+            // The separators the engine's open (O) gives the session.
+            SunSystems4Settings.DECIMAL_SEPARATOR.ValueObject = ".";
+            SunSystems4Settings.THOUDSAND_SEPARATOR.ValueObject = ",";
+            Call("F");
+            Assert.AreEqual(expected, new ScreenHandlerData(_data, Encoding.Default).Data.Substring(0, 62).TrimEnd());
+            Assert.AreEqual(status, Marshal.PtrToStringAnsi(_param + 4110, 1));
+        }
+    }
+}

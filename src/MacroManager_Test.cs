@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Dorveren.SunSystems.App.UI;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.App.Resources;
+using Dorveren.SunSystems.V4.Model;
+using Dorveren.SunSystems.V4.UI;
+using LansaRio.Common.Util.CommandLine;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4
+{
+    /// <summary>
+    /// Macros of the signed-in program: recording into STANDARD.MDF (seeded from the issued
+    /// SSISSUE.MDF), the free-format dialog's parameter prompts, the debug dialog's steps and the
+    /// macro log.
+    /// </summary>
+    [TestFixture]
+    public class MacroManager_Test
+    {
+        private const string PARM = "\r\n[PARM] =\r\nDE\r\n(ACCT)\r\nParam test\r\n(AMOUNT)\r\nN\r\n";
+        private string _dir;
+        private MainFrame _frame;
+        private SunSystems4Controller _controller;
+        private MacroManager _manager;
+
+        [SetUp]
+        public void SetUp()
+        {
+            _dir = Path.Combine(Path.GetTempPath(), "macro_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            File.Copy(Path.Combine(baseDir, "users.xml"), Path.Combine(_dir, "users.xml"));
+            File.WriteAllText(Path.Combine(_dir, MacroFile.PREDEFINED_MACRO_FILE),
+                File.ReadAllText(Path.Combine(baseDir, MacroFile.PREDEFINED_MACRO_FILE)) + PARM);
+            _controller = new SunSystems4Controller();
+            typeof(SunSystems4Controller).GetField("_installDir", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(_controller, _dir);
+            Dorveren.SunSystems.App.ApplicationContext context =
+                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
+            CommandLine commandLine = new CommandLine();
+            _controller.AddCommandLineArguments(commandLine);
+            commandLine.Parse(new string[0]);
+            Assert.IsTrue(_controller.PreInitialize(context));
+            _frame = new MainFrame(context);
+            typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(_controller, new SunSystemsInstance(_controller, "V"));
+            _manager = _controller.MacroManager;
+            Assert.IsTrue(_manager.LoadMacroFile());
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            _frame.Dispose();
+            Directory.Delete(_dir, true);
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// The recorded lines are appended as a "[NAME] =" block to STANDARD.MDF, which starts as
+        /// a copy of SSISSUE.MDF; the value typed for a parameter is not kept, and the macro is
+        /// read back with its parameter.
+        /// </summary>
+        [Test]
+        public void RecordingIsAppendedToTheStandardFileSeededFromTheIssuedOne()
+        {
+            _manager.StartRecording("REC");
+            _manager.RecordMacroCommand("DE");
+            _manager.RecordMacroCommand("1000 ");
+            _manager.ActiveMacro.AddParameter("(amount)");
+            _manager.RecordMacroCommand("12.50");
+            _manager.RecordMacroCommand("N");
+            _manager.EndRecording();
+
+            string[] issued = File.ReadAllLines(Path.Combine(_dir, MacroFile.PREDEFINED_MACRO_FILE));
+            string[] lines = File.ReadAllLines(Path.Combine(_dir, MacroFile.STANDARD_MACRO_FILE));
+            CollectionAssert.AreEqual(issued, lines.Take(issued.Length));
+            CollectionAssert.AreEqual(new[] { "", "[REC] =", "DE", "1000", "(AMOUNT)", "N" }, lines.Skip(issued.Length));
+            Assert.AreEqual("Macro \"REC\" recorded.", _frame.StatusBar.Items[0].Text);
+            Assert.IsNull(_manager.ActiveMacro);
+            CollectionAssert.AreEqual(new[] { "AMOUNT" }, _manager.GetMacro("rec").GetParamList());
+        }
+
+        /// <summary>
+        /// Each Run press answers the prompt shown and the dialog stays open until the last
+        /// parameter has its value (the command-line mode only collects the values).
+        /// </summary>
+        [Test]
+        public void ParameterPromptsKeepTheDialogOpenUntilEveryValueIsGiven()
+        {
+            Macro macro = _manager.GetMacro("PARM");
+            FreeFormatDialog dialog = new FreeFormatDialog(_manager, 0, "PARM", true);
+            TextBox box = Field<TextBox>(dialog, "_paramsTextBox");
+            Button run = Field<Button>(dialog, "_runBtn");
+            string[] answers = { "1200", "77.25" };
+            List<string> prompts = new List<string>();
+            MethodInvoker step = null;
+            step = delegate
+            {
+                if (!dialog.Visible)
+                {
+                    return;
+                }
+                if (prompts.Count == answers.Length)
+                {
+                    dialog.Close();
+                    return;
+                }
+                prompts.Add(box.Text);
+                box.Text = answers[prompts.Count - 1];
+                run.PerformClick();
+                dialog.BeginInvoke(step);
+            };
+            dialog.Shown += delegate { dialog.BeginInvoke(step); };
+            dialog.ShowDialog();
+
+            CollectionAssert.AreEqual(new[] { "Element ACCT", "Element AMOUNT" }, prompts);
+            Assert.AreEqual("1200", macro.GetParamValue("ACCT"));
+            Assert.AreEqual("77.25", macro.GetParamValue("AMOUNT"));
+        }
+
+        /// <summary>
+        /// The debug dialog shows the macro, the one-based line number and the line with its
+        /// parameter filled in. Return takes that value and goes on debugging; Escape ends the
+        /// run.
+        /// </summary>
+        [TestCase(Keys.Return, true)]
+        [TestCase(Keys.Escape, false)]
+        public void DebugDialogShowsTheLineAndStepsOrEnds(Keys key, bool isRunning)
+        {
+            Macro macro = _manager.GetMacro("PARM");
+            macro.SetParams(new[] { "1200", "77.25" });
+            macro.ResetLineIndex();
+            macro.NextLine();
+            macro.IsRunning = true;
+            macro.IsDebugging = true;
+            _manager.ActiveMacro = macro;
+            FreeFormatDebugDialog dialog = new FreeFormatDebugDialog(_manager);
+            string[] shown = null;
+            dialog.Shown += delegate
+            {
+                dialog.BeginInvoke(new MethodInvoker(delegate
+                {
+                    shown = new[] { Field<Label>(dialog, "_marcoNameLabel").Text, Field<Label>(dialog, "_fieldNumberLabel").Text,
+                        Field<TextBox>(dialog, "_fieldValueTextBox").Text };
+                    typeof(FreeFormatDebugDialog).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance,
+                        null, new[] { typeof(object), typeof(KeyEventArgs) }, null).Invoke(dialog, new object[] { dialog, new KeyEventArgs(key) });
+                }));
+            };
+            dialog.ShowDialog();
+
+            CollectionAssert.AreEqual(new[] { "Macro: PARM", "000002", "1200" }, shown);
+            Assert.AreEqual("1200", macro.DebugLineValue);
+            Assert.AreEqual(isRunning, macro.IsRunning);
+            Assert.AreEqual(isRunning, macro.IsDebugging);
+        }
+
+        /// <summary>
+        /// With logging on, the run's commands (parameters filled in) and messages go to
+        /// "&lt;macro&gt;.Lnn", numbered one above the highest log there; the file is written
+        /// when the run ends, which also turns logging off.
+        /// </summary>
+        [Test]
+        public void LogIsNumberedAfterTheHighestAndWrittenWhenTheRunEnds()
+        {
+            File.WriteAllText(Path.Combine(_dir, "PARM.L01"), "");
+            File.WriteAllText(Path.Combine(_dir, "PARM.L04"), "");
+            Macro macro = _manager.GetMacro("PARM");
+            macro.SetParams(new[] { "1200", "77.25" });
+            macro.ResetLineIndex();
+            macro.IsRunning = true;
+            _manager.ActiveMacro = macro;
+            _manager.IsLogging = true;
+            _manager.InitializeMacroLog(_dir, macro);
+
+            Assert.AreEqual("DE", _manager.GetFirstCommand());
+            Assert.AreEqual("1200", _manager.GetNextCommandValue());
+            _manager.ActiveLog.AddMessageLog("Save this entry?", "N");
+            _manager.EndRunning();
+
+            string[] lines = File.ReadAllLines(Path.Combine(_dir, "PARM.L05"));
+            CollectionAssert.AreEqual(new[] { "000000PARM", "000001DE", "0000021200" }, lines.Take(3));
+            StringAssert.StartsWith("Save this entry?", lines[3]);
+            Assert.AreEqual(80, lines[3].Length);
+            Assert.AreEqual('N', lines[3][79]);
+            Assert.IsFalse(_manager.IsLogging);
+            Assert.IsFalse(macro.IsRunning);
+        }
+    }
+}

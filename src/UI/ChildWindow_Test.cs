@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.Model;
+using Dorveren.SunSystems.V4.UI.Model;
+using LansaRio.Common.Util.CommandLine;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4.UI
+{
+    /// <summary>
+    /// A child window with scroll bars while the engine waits for a key in it (FW).
+    /// </summary>
+    [TestFixture]
+    public class ChildWindow_Test
+    {
+        /// <summary>
+        /// The keys scroll by a line, a page or to either end, and Esc switches out of the window;
+        /// each answers the engine's wait with the window status the engine reads.
+        /// </summary>
+        [TestCase(Keys.Down, (byte)0x00)]
+        [TestCase(Keys.Up, (byte)0xff)]
+        [TestCase(Keys.PageDown, (byte)'D')]
+        [TestCase(Keys.Home, (byte)'O')]
+        [TestCase(Keys.End, (byte)'N')]
+        [TestCase(Keys.Escape, (byte)'w')]
+        public void KeyAnswersTheWindowWait(Keys key, byte status)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "cw_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string users = Path.Combine(dir, "users.xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
+            IntPtr param = Marshal.AllocHGlobal(5000);
+            IntPtr data = Marshal.AllocHGlobal(160);
+            try
+            {
+                SunSystems4Controller controller = new SunSystems4Controller();
+                controller.AddCommandLineArguments(new CommandLine());
+                controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
+                SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
+                InteractiveScreenModel model = instance.InteractiveScreenModel;
+                ChildWindow window = new ChildWindow();
+                typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(model, window);
+
+                for (int i = 0; i < 5000; i++) Marshal.WriteByte(param, i, (byte)' ');
+                for (int i = 0; i < 160; i++) Marshal.WriteByte(data, i, (byte)' ');
+                WindowScreenParameters windowParams = new WindowScreenParameters(param);
+                ScreenHandlerData windowData = new ScreenHandlerData(data, Encoding.Default);
+
+                // The engine thread waits for a key in window 2.
+                SunSystemsInstance.IsActionInProgress = true;
+                Thread engine = new Thread(() => model.WinAcceptFunction(windowParams, windowData));
+                engine.IsBackground = true;
+                engine.Start();
+                for (int i = 0; i < 200 && SunSystemsInstance.IsActionInProgress; i++)
+                {
+                    Thread.Sleep(25);
+                }
+
+                typeof(ChildWindow).GetMethod("OnContainer_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(window, new object[] { window, new PreviewKeyDownEventArgs(key) });
+                Assert.IsTrue(engine.Join(10000), "the key did not answer the wait");
+                Assert.AreEqual(status, Marshal.ReadByte(param, 4100));
+            }
+            finally
+            {
+                SunSystemsInstance.IsActionInProgress = false;
+                Marshal.FreeHGlobal(param);
+                Marshal.FreeHGlobal(data);
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}

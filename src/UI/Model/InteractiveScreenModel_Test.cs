@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using Dorveren.SunSystems.V4.Actions;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.Model;
+using LansaRio.Common.GUI.Action;
+using LansaRio.Common.Util.CommandLine;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4.UI.Model
+{
+    /// <summary>
+    /// The screen model of a back-end function while the engine waits in a field accept.
+    /// </summary>
+    [TestFixture]
+    public class InteractiveScreenModel_Test
+    {
+        /// <summary>
+        /// The toolbar's Duplicate and Dup-to-end answer the pending accept with their marks:
+        /// Duplicate "." (copy from the previous entry, go on to the next field), Dup-to-end ":"
+        /// (the back end asks for the same field again).
+        /// </summary>
+        [TestCase(typeof(DuplicateAction), ".", 2)]
+        [TestCase(typeof(DuptoEndAction), ":", 1)]
+        public void ToolbarDuplicateActionsAnswerTheFieldAccept(Type actionType, string status, int nextField)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ism_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string users = Path.Combine(dir, "users.xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
+            IntPtr param = Marshal.AllocHGlobal(5000);
+            IntPtr data = Marshal.AllocHGlobal(160);
+            try
+            {
+                SunSystems4Controller controller = new SunSystems4Controller();
+                controller.AddCommandLineArguments(new CommandLine());
+                controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
+                SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
+                typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(controller, instance);
+                // A function screen is active (as after its template), shown in a window that
+                // displays nothing.
+                InteractiveScreenModel model = instance.InteractiveScreenModel;
+                typeof(SunSystemsInstance).GetField("_activeScreenModel", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(instance, model);
+                typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(model, new DummyWindow());
+
+                for (int i = 0; i < 5000; i++) Marshal.WriteByte(param, i, (byte)' ');
+                for (int i = 0; i < 160; i++) Marshal.WriteByte(data, i, (byte)' ');
+                FieldScreenHandlerParameters field = new FieldScreenHandlerParameters(param);
+                field.FieldNumber = 1;
+                ScreenHandlerData accepted = new ScreenHandlerData(data, Encoding.Default);
+
+                // The engine thread waits in the accept of field 1.
+                SunSystemsInstance.IsActionInProgress = true;
+                Thread engine = new Thread(() => model.Accept(field, accepted));
+                engine.IsBackground = true;
+                engine.Start();
+                for (int i = 0; i < 200 && SunSystemsInstance.IsActionInProgress; i++)
+                {
+                    Thread.Sleep(25);
+                }
+
+                AbstractAction action = (AbstractAction)Activator.CreateInstance(actionType, null, controller);
+                action.Perform();
+                Assert.IsTrue(engine.Join(10000), "the accept was not answered");
+                Assert.AreEqual(status, Marshal.PtrToStringAnsi(param + 4110, 1));
+                Assert.AreEqual(nextField.ToString("000"), Marshal.PtrToStringAnsi(param + 4100, 3));
+            }
+            finally
+            {
+                SunSystemsInstance.IsActionInProgress = false;
+                Marshal.FreeHGlobal(param);
+                Marshal.FreeHGlobal(data);
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.Model;
+using Dorveren.SunSystems.V4.UI.Model;
+using LansaRio.Common.Util.CommandLine;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4.UI
+{
+    /// <summary>
+    /// The standard query pop-up (F5, "&amp;" or the toolbar Lookup on a field) while the engine
+    /// waits for its answer (AW).
+    /// </summary>
+    [TestFixture]
+    public class QueryPopupForm_Test
+    {
+        /// <summary>
+        /// OK takes the highlighted row (" "), Cancel gives up ("!"); the lookup button asks again
+        /// with the typed key ("K" + key), and choosing Lookup asks again by name ("L"). The
+        /// engine reads the answer from the start of the data block.
+        /// </summary>
+        [TestCase("ok", " ")]
+        [TestCase("cancel", "!")]
+        [TestCase("key", "K12")]
+        [TestCase("lookup", "L")]
+        public void ChoiceAnswersTheQueryWait(string choice, string answer)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "qpf_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string users = Path.Combine(dir, "users.xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
+            IntPtr param = Marshal.AllocHGlobal(5000);
+            IntPtr data = Marshal.AllocHGlobal(160);
+            try
+            {
+                SunSystems4Controller controller = new SunSystems4Controller();
+                controller.AddCommandLineArguments(new CommandLine());
+                controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
+                typeof(SunSystems4Controller).GetField("_userPreference", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(controller, new UserPreference());
+                SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
+                InteractiveScreenModel model = instance.InteractiveScreenModel;
+
+                for (int i = 0; i < 5000; i++) Marshal.WriteByte(param, i, (byte)' ');
+                for (int i = 0; i < 160; i++) Marshal.WriteByte(data, i, (byte)' ');
+                WindowScreenParameters windowParams = new WindowScreenParameters(param);
+                WindowScreenHandlerData windowData = new WindowScreenHandlerData(data, Encoding.Default);
+                QueryPopupForm form = new QueryPopupForm(model, windowParams, windowData, null);
+                typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(model, form);
+
+                // The engine thread waits for the pop-up's answer.
+                SunSystemsInstance.IsActionInProgress = true;
+                Thread engine = new Thread(() => model.WinAccept(windowParams, windowData));
+                engine.IsBackground = true;
+                engine.Start();
+                for (int i = 0; i < 200 && SunSystemsInstance.IsActionInProgress; i++)
+                {
+                    Thread.Sleep(25);
+                }
+
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                switch (choice)
+                {
+                    case "ok":
+                        typeof(QueryPopupForm).GetMethod("HandleOk", flags).Invoke(form, new object[] { null, EventArgs.Empty });
+                        break;
+                    case "cancel":
+                        typeof(QueryPopupForm).GetMethod("HandleCancel", flags).Invoke(form, new object[] { null, EventArgs.Empty });
+                        break;
+                    case "key":
+                        ((TextBox)typeof(QueryPopupForm).GetField("_KeyText", flags).GetValue(form)).Text = "12";
+                        typeof(QueryPopupForm).GetMethod("_lookupButton_Click", flags).Invoke(form, new object[] { null, EventArgs.Empty });
+                        break;
+                    case "lookup":
+                        ((RadioButton)typeof(QueryPopupForm).GetField("_lookupRadio", flags).GetValue(form)).Checked = true;
+                        break;
+                }
+                Assert.IsTrue(engine.Join(10000), "the choice did not answer the wait");
+                Assert.AreEqual(answer, Marshal.PtrToStringAnsi(data, 80).TrimEnd().PadRight(1));
+                form.Dispose();
+            }
+            finally
+            {
+                SunSystemsInstance.IsActionInProgress = false;
+                Marshal.FreeHGlobal(param);
+                Marshal.FreeHGlobal(data);
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
