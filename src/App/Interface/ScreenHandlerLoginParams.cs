@@ -1,4 +1,3 @@
-
 namespace Dorveren.SunSystems.V4.App.Interface {
 
 	/// <summary>

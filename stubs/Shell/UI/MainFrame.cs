@@ -180,7 +180,9 @@ namespace Dorveren.SunSystems.App.UI
         {
             set
             {
+                // A new action model shows its menus enabled until EnableMenu says otherwise.
                 _actionModel = value;
+                _menuEnabled.Clear();
                 RefreshActions();
             }
         }
