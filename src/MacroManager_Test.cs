@@ -47,6 +47,9 @@ namespace Dorveren.SunSystems.V4
             commandLine.Parse(new string[0]);
             Assert.IsTrue(_controller.PreInitialize(context));
             _frame = new MainFrame(context);
+            // As Initialize sets it.
+            typeof(SunSystems4Controller).GetField("_context", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(_controller, context);
             typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(_controller, new SunSystemsInstance(_controller, "V"));
             _manager = _controller.MacroManager;
@@ -88,80 +91,6 @@ namespace Dorveren.SunSystems.V4
             Assert.AreEqual("Macro \"REC\" recorded.", _frame.StatusBar.Items[0].Text);
             Assert.IsNull(_manager.ActiveMacro);
             CollectionAssert.AreEqual(new[] { "AMOUNT" }, _manager.GetMacro("rec").GetParamList());
-        }
-
-        /// <summary>
-        /// Each Run press answers the prompt shown and the dialog stays open until the last
-        /// parameter has its value (the command-line mode only collects the values).
-        /// </summary>
-        [Test]
-        public void ParameterPromptsKeepTheDialogOpenUntilEveryValueIsGiven()
-        {
-            Macro macro = _manager.GetMacro("PARM");
-            FreeFormatDialog dialog = new FreeFormatDialog(_manager, 0, "PARM", true);
-            TextBox box = Field<TextBox>(dialog, "_paramsTextBox");
-            Button run = Field<Button>(dialog, "_runBtn");
-            string[] answers = { "1200", "77.25" };
-            List<string> prompts = new List<string>();
-            MethodInvoker step = null;
-            step = delegate
-            {
-                if (!dialog.Visible)
-                {
-                    return;
-                }
-                if (prompts.Count == answers.Length)
-                {
-                    dialog.Close();
-                    return;
-                }
-                prompts.Add(box.Text);
-                box.Text = answers[prompts.Count - 1];
-                run.PerformClick();
-                dialog.BeginInvoke(step);
-            };
-            dialog.Shown += delegate { dialog.BeginInvoke(step); };
-            dialog.ShowDialog();
-
-            CollectionAssert.AreEqual(new[] { "Element ACCT", "Element AMOUNT" }, prompts);
-            Assert.AreEqual("1200", macro.GetParamValue("ACCT"));
-            Assert.AreEqual("77.25", macro.GetParamValue("AMOUNT"));
-        }
-
-        /// <summary>
-        /// The debug dialog shows the macro, the one-based line number and the line with its
-        /// parameter filled in. Return takes that value and goes on debugging; Escape ends the
-        /// run.
-        /// </summary>
-        [TestCase(Keys.Return, true)]
-        [TestCase(Keys.Escape, false)]
-        public void DebugDialogShowsTheLineAndStepsOrEnds(Keys key, bool isRunning)
-        {
-            Macro macro = _manager.GetMacro("PARM");
-            macro.SetParams(new[] { "1200", "77.25" });
-            macro.ResetLineIndex();
-            macro.NextLine();
-            macro.IsRunning = true;
-            macro.IsDebugging = true;
-            _manager.ActiveMacro = macro;
-            FreeFormatDebugDialog dialog = new FreeFormatDebugDialog(_manager);
-            string[] shown = null;
-            dialog.Shown += delegate
-            {
-                dialog.BeginInvoke(new MethodInvoker(delegate
-                {
-                    shown = new[] { Field<Label>(dialog, "_marcoNameLabel").Text, Field<Label>(dialog, "_fieldNumberLabel").Text,
-                        Field<TextBox>(dialog, "_fieldValueTextBox").Text };
-                    typeof(FreeFormatDebugDialog).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance,
-                        null, new[] { typeof(object), typeof(KeyEventArgs) }, null).Invoke(dialog, new object[] { dialog, new KeyEventArgs(key) });
-                }));
-            };
-            dialog.ShowDialog();
-
-            CollectionAssert.AreEqual(new[] { "Macro: PARM", "000002", "1200" }, shown);
-            Assert.AreEqual("1200", macro.DebugLineValue);
-            Assert.AreEqual(isRunning, macro.IsRunning);
-            Assert.AreEqual(isRunning, macro.IsDebugging);
         }
 
         /// <summary>

@@ -55,6 +55,7 @@ namespace Dorveren.SunSystems.V4
                 new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
             Assert.IsTrue(_controller.PreInitialize(context));
             _frame = new MainFrame(context);
+            SetField(_controller, "_context", context);
             _instance = new SunSystemsInstance(_controller, "V");
             SetField(_controller, "_sunSystemsInstance", _instance);
             _preference = new UserPreference();
@@ -127,7 +128,10 @@ namespace Dorveren.SunSystems.V4
             Assert.AreEqual("Run the report", button.ButtonName);
             Assert.AreEqual("MACRO2", button.MacroName);
 
-            // The macro's first line goes to the waiting menu accept.
+            // The macro's first line goes to the menu accept, where the engine waits (the screen
+            // tab a running macro opens is left out: no navigation group here).
+            SunSystemsInstance.IsActionInProgress = false;
+            _instance.IsHandlingDefaultDatabase = true;
             button.Perform();
             Assert.AreEqual("MACRO2", _controller.MacroManager.ActiveMacro.Name);
             CollectionAssert.AreEqual(new[] { "RP" }, (System.Collections.IEnumerable)GetField(_instance.ActiveScreenModel, "_commands"));

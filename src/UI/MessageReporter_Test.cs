@@ -36,6 +36,7 @@ namespace Dorveren.SunSystems.V4.UI
                 new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
             Assert.IsTrue(_controller.PreInitialize(context));
             _frame = new MainFrame(context);
+            SetField(_controller, "_context", context);
             _instance = new SunSystemsInstance(_controller, "V");
             SetField(_controller, "_sunSystemsInstance", _instance);
             SetField(_controller, "_userPreference", new UserPreference());
@@ -90,7 +91,8 @@ namespace Dorveren.SunSystems.V4.UI
                 button.PerformClick();
                 return;
             }
-            typeof(Sun4MessageDialog).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+            typeof(Sun4MessageDialog).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance, null,
+                    new[] { typeof(object), typeof(KeyPressEventArgs) }, null)
                 .Invoke(dialog, new object[] { dialog, new KeyPressEventArgs(answer[0]) });
         }
 

@@ -645,12 +645,12 @@ static void view_report(void)
 	call("VR");
 }
 
-/* WP records: (1,1) lines per page, the lines, "/" page breaks, (0,0) the printer name,
- * which opens the print dialog. */
+/* WP records: (1,1) lines per page, the lines from line 3 (the page-length record uses up
+ * line 2 as well), "/" page breaks, (0,0) the printer name, which opens the print dialog. */
 static void windows_print(void)
 {
 	char printer[26];
-	long line = 2;
+	long line = 3;
 	int i;
 
 	build_report(60);

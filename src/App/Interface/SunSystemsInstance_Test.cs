@@ -84,5 +84,45 @@ namespace Dorveren.SunSystems.V4.App.Interface
             Assert.AreEqual(expected, new ScreenHandlerData(_data, Encoding.Default).Data.Substring(0, 62).TrimEnd());
             Assert.AreEqual(status, Marshal.PtrToStringAnsi(_param + 4110, 1));
         }
+
+        /// <summary>
+        /// RX runs the .exe or .bat program named after the two-character code, with the
+        /// arguments after it; code "09" returns while the program still runs, other codes wait
+        /// for it to end.
+        /// </summary>
+        [TestCase("01", true)]
+        [TestCase("09", false)]
+        public void ReturnsExchangesCallRunsTheProgram(string code, bool waits)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "rx" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                // The program waits until it may go on, then writes its argument.
+                string program = Path.Combine(dir, "rx.bat");
+                File.WriteAllText(program, "#!/bin/sh\nwhile [ ! -f " + dir + "/go ]; do sleep 0.1; done\necho \"$1\" > " + dir + "/done\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + program).WaitForExit();
+                string done = Path.Combine(dir, "done");
+                if (waits)
+                {
+                    File.WriteAllText(Path.Combine(dir, "go"), "");
+                }
+                Write(_param, 0, new string(' ', 5000));
+                Write(_data, 0, (code + program + "RETURN42").PadRight(160));
+                Call("RX");
+                Assert.AreEqual(" ", Marshal.PtrToStringAnsi(_param + 4110, 1));
+                Assert.AreEqual(waits, File.Exists(done));
+                File.WriteAllText(Path.Combine(dir, "go"), "");
+                for (int i = 0; i < 100 && !File.Exists(done); i++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.AreEqual("RETURN42", File.ReadAllText(done).Trim());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

@@ -38,6 +38,7 @@ namespace Dorveren.SunSystems.V4.UI.Model
                 new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
             Assert.IsTrue(controller.PreInitialize(context));
             _frame = new MainFrame(context);
+            SetField(controller, "_context", context);
             _instance = new SunSystemsInstance(controller, "V");
             SetField(controller, "_sunSystemsInstance", _instance);
             SetField(controller, "_userPreference", new UserPreference());

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Windows.Forms;
+using Dorveren.SunSystems.App.UI;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.Model;
+using LansaRio.Common.Util.CommandLine;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4.UI
+{
+    /// <summary>
+    /// The report view of the engine's VR records: lines, pages, and finding a text.
+    /// </summary>
+    [TestFixture]
+    public class ViewReport_Test
+    {
+        private string _dir;
+        private MainFrame _frame;
+        private SunSystemsInstance _instance;
+        private IntPtr _param, _data;
+
+        [SetUp]
+        public void SetUp()
+        {
+            _dir = Path.Combine(Path.GetTempPath(), "vr_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(_dir, "users.xml"));
+            SunSystems4Controller controller = new SunSystems4Controller();
+            controller.AddCommandLineArguments(new CommandLine());
+            Dorveren.SunSystems.App.ApplicationContext context =
+                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
+            Assert.IsTrue(controller.PreInitialize(context));
+            _frame = new MainFrame(context);
+            typeof(SunSystems4Controller).GetField("_context", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, context);
+            _instance = new SunSystemsInstance(controller, "V");
+            typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(controller, _instance);
+            _param = Marshal.AllocHGlobal(5000);
+            _data = Marshal.AllocHGlobal(160);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            Marshal.FreeHGlobal(_param);
+            Marshal.FreeHGlobal(_data);
+            _frame.Dispose();
+            Directory.Delete(_dir, true);
+        }
+
+        private static void Write(IntPtr block, int offset, string text)
+        {
+            for (int i = 0; i < text.Length; i++)
+            {
+                Marshal.WriteByte(block, offset + i, (byte)text[i]);
+            }
+        }
+
+        /// <summary>
+        /// One VR record as the engine sends it: line and block number, 160 bytes of text, and
+        /// the report action keys of the session.
+        /// </summary>
+        private ScreenHandlerReportParams Record(int line, int block, string text)
+        {
+            Write(_param, 0, new string(' ', 5000));
+            Write(_param, 3294, "C ");
+            Write(_param, 3326, "F ");
+            Write(_param, 3382, "P ");
+            Write(_param, 3520, "G ");
+            Write(_param, 4100, line.ToString("000000000") + block);
+            Write(_data, 0, text.PadRight(160));
+            return new ScreenHandlerReportParams(_param);
+        }
+
+        private ScreenHandlerData Data()
+        {
+            return new ScreenHandlerData(_data, Encoding.Default);
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Find from the top scrolls a match that lies below the rows in view to the top of the
+        /// view and selects it; a match on the first row below the view counts as out of view.
+        /// </summary>
+        [Test]
+        public void FindScrollsToAMatchBelowTheView()
+        {
+            using (Form form = new Form())
+            {
+                ViewReport view = new ViewReport();
+                view.Size = new Size(600, 200);
+                form.Controls.Add(view);
+                form.Show();
+                view.Initialize(_instance.InteractiveScreenModel, Record(1, 1, "/66"), new Font(FontFamily.GenericMonospace, 9));
+                int rows = Field<int>(view, "_lineCaptivity");
+                Assert.Greater(rows, 1);
+
+                view.InsertToQueue(Record(1, 1, "/66"), Data());
+                for (int i = 0; i < rows + 5; i++)
+                {
+                    view.InsertToQueue(Record(2 + i, 1, i == rows ? "Target line" : "Line " + i), Data());
+                }
+                view.InsertToQueue(Record(0, 0, "Default printer"), Data());
+                List<string> lines = Field<List<string>>(view, "_lines");
+                for (int i = 0; i < 400 && (lines.Count < rows + 5 || view.DefaultPrinter == null); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+                Assert.AreEqual(rows + 5, lines.Count);
+
+                view.SearchText("Target", true, false, true);
+                Assert.AreEqual(rows, Field<VScrollBar>(view, "_vScrollBar").Value);
+                Assert.AreEqual("Target", Field<TextBox>(view, "_contentsDisplay").SelectedText);
+                view.PerformClose();
+            }
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing.Printing;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Dorveren.SunSystems.V4.App.Interface;
+using Dorveren.SunSystems.V4.Model;
+using LansaRio.Common.Util.CommandLine;
+using NUnit.Framework;
+
+namespace Dorveren.SunSystems.V4.UI
+{
+    /// <summary>
+    /// The engine's windows print (WP records) gathered into pages for the print dialog.
+    /// </summary>
+    [TestFixture]
+    public class WindowsPrint_Test
+    {
+        /// <summary>
+        /// Keeps the work sent to the UI thread (the print dialog) instead of running it.
+        /// </summary>
+        private class CapturingContext : SynchronizationContext
+        {
+            public readonly List<SendOrPostCallback> Sent = new List<SendOrPostCallback>();
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                Sent.Add(d);
+            }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// The records of a two-page report (page length, lines from line 3, "/" page break) end
+        /// with the printer record (0,0), which opens the print dialog with the page range preset
+        /// to all pages; without a page length a page has 66 lines.
+        /// </summary>
+        [TestCase("20", 20)]
+        [TestCase("", 66)]
+        public void PrinterRecordOpensTheDialogWithAllPages(string pageLength, int linesPerPage)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wp_test_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(dir, "users.xml"));
+            try
+            {
+                SunSystems4Controller controller = new SunSystems4Controller();
+                controller.AddCommandLineArguments(new CommandLine());
+                Assert.IsTrue(controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(dir, "users.xml"))));
+                CapturingContext ui = new CapturingContext();
+                typeof(SunSystems4Controller).GetField("_uiSyncContext", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(controller, ui);
+                WindowsPrint print = new SunSystemsInstance(controller, "V").WindowsPrint;
+
+                print.AppendText(1, 1, pageLength);
+                print.AppendText(3, 1, "Ledger report");
+                print.AppendText(4, 1, "1000    Opening balance");
+                print.AppendText(5, 1, "/");
+                print.AppendText(6, 1, "Ledger total");
+                Assert.IsEmpty(ui.Sent);
+                print.AppendText(0, 0, "");
+
+                Assert.AreEqual(1, ui.Sent.Count);
+                PrintService service = (PrintService)ui.Sent[0].Target;
+                IList<string> pages = Field<IList<string>>(service, "_pagesToPrint");
+                Assert.AreEqual(2, pages.Count);
+                CollectionAssert.AreEqual(new[] { "Ledger report", "1000    Opening balance" },
+                    pages[0].Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+                Assert.AreEqual("Ledger total", pages[1].Trim());
+                PrinterSettings settings = Field<PrintDocument>(service, "_docToPrint").PrinterSettings;
+                Assert.AreEqual(1, settings.FromPage);
+                Assert.AreEqual(2, settings.ToPage);
+                Assert.AreEqual(2, settings.MaximumPage);
+                Assert.AreEqual(linesPerPage, Field<int>(service, "_linesPerPage"));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
