@@ -76,15 +76,16 @@ namespace Dorveren.SunSystems.V4.UI
                                 {
                                     ListView list = (ListView)typeof(ContextInformationForm)
                                         .GetField("_listView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(info);
-                                    if (list.Items.Count == 0)
-                                    {
-                                        return;
-                                    }
-                                    read = true;
                                     foreach (ListViewItem item in list.Items)
                                     {
                                         rows[item.Text] = item.SubItems[1].Text;
                                     }
+                                    // The list is read once it is filled down to the version row.
+                                    if (!rows.ContainsKey(Messages.ContextInformationForm_Version))
+                                    {
+                                        return;
+                                    }
+                                    read = true;
                                     Message f9 = Message.Create(info.Handle, 0x100, (IntPtr)Keys.F9, IntPtr.Zero);
                                     typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance)
                                         .Invoke(info, new object[] { f9, Keys.F9 });
