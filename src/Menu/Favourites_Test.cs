@@ -194,7 +194,7 @@ namespace Dorveren.SunSystems.V4.Menu
             ListView list = (ListView)typeof(FunctionPickupControl).GetField("_functionsList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
             ComboBox types = (ComboBox)typeof(FunctionPickupControl).GetField("_filterTypeComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
             TextBox text = (TextBox)typeof(FunctionPickupControl).GetField("_searchTbx", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
-            Assert.AreEqual(11, list.Items.Count);
+            Assert.AreEqual(12, list.Items.Count);
 
             text.Text = "WIN";
             types.SelectedItem = types.Items[4];

@@ -18,8 +18,8 @@ namespace Dorveren.SunSystems.V4.Menu
     [TestFixture]
     public class MenuManager_Test
     {
-        [TestCase("DB1", "System Functions:DE,LD,RP,PR,WN,CW,HM,OB,RX,NL|Financials:JE|SystemMenu(hidden):SS,FN")]
-        [TestCase("DB2", "System Functions:DE,LD,RP,PR,WN,CW,HM,OB,RX,NL|Financials:JE,LQ|SystemMenu(hidden):SS,FN")]
+        [TestCase("DB1", "System Functions:DE,LD,RP,PR,WN,CW,HM,OB,RX,NL,RU|Financials:JE|SystemMenu(hidden):SS,FN")]
+        [TestCase("DB2", "System Functions:DE,LD,RP,PR,WN,CW,HM,OB,RX,NL,RU|Financials:JE,LQ|SystemMenu(hidden):SS,FN")]
         public void OperatorMenuFollowsTheDatabasesRestrictions(string database, string expected)
         {
             string dir = Path.Combine(Path.GetTempPath(), "mm_test_" + Guid.NewGuid().ToString("N"));

@@ -1542,6 +1542,38 @@ static int nologin_screen(const char *id)
 	return action_loop(NULL);
 }
 
+/* SS RU: resolution codes; F5 on the account (field 3) opens the account query, on a macro
+ * (field 4 or 5) the front end's own macro list. */
+static int resolution_screen(const char *id)
+{
+	char values[6][DATA_SIZE + 1];
+	int f = 1;
+	char st;
+
+	memset(values, 0, sizeof values);
+	do_template(id);
+	while (f <= 5) {
+		if (stop_requested)
+			return R_EXIT;
+		st = do_accept(0, f, values[f]);
+		if (st == '!')
+			return R_MENU;
+		if (st == 'B') {
+			f = f > 1 ? f - 1 : 1;
+			continue;
+		}
+		if (st == '&') {
+			if (f == 3)
+				query_popup(D[80] != ' ' ? dtext(TEXT_SIZE) : "", values[3]);
+			continue;
+		}
+		snprintf(values[f], sizeof values[f], "%s", val);
+		f++;
+	}
+	do_message(1023);
+	return action_loop(NULL);
+}
+
 /* ---- menu-level selections ---- */
 
 /* SS CD: database login in window 1 of the menu (field 12), then the open with its data. */
@@ -1611,6 +1643,7 @@ static const struct scenario scenarios[] = {
 	{ "OPBUTTONS", button_screen, 0 },
 	{ "EXTPROGRM", program_screen, 0 },
 	{ "NOLOGINSC", nologin_screen, 0 },
+	{ "RESOLUTNS", resolution_screen, 0 },
 	{ NULL, NULL, 0 }
 };
 
