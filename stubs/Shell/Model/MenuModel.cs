@@ -248,8 +248,11 @@ namespace Dorveren.SunSystems.App.Model
         private readonly Image _image;
         private readonly List<MenuItem> _children = new List<MenuItem>();
 
+        /// <summary>
+        /// A category known only by its id: the shell names it as its shortcut (link) category.
+        /// </summary>
         public MenuCategory(int id)
-            : this(id, null, null, -1, null)
+            : this(id, "Links", "Links", -1, null)
         {
         }
 

@@ -286,7 +286,7 @@ namespace Dorveren.SunSystems.App.Navigation.Model
         public WebNavigationNode(NavigationGroup group, NavigationTarget target)
             : base(group, target)
         {
-            Panel = new WebPanel(target.Uri);
+            Panel = new WebPanel(this, target.Uri);
         }
     }
 }

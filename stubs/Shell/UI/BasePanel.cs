@@ -1,5 +1,5 @@
 // Stand-in for the host navigator shell's panels (Dorveren.SunSystems.App.UI): the base of an
-// application's node panel, and the panel of a web node, which shows the link's address.
+// application's node panel, and the panel of a web node, which shows the link's address and closes.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -57,9 +57,15 @@ namespace Dorveren.SunSystems.App.UI
     /// </summary>
     internal class WebPanel : UserControl, INavigationPanel
     {
-        internal WebPanel(Uri address)
+        internal WebPanel(NavigationNode node, Uri address)
         {
             Dock = DockStyle.Fill;
+            // Closing the web node shows the node navigated to before it again (the menu).
+            Button closeButton = new Button();
+            closeButton.Text = "Close";
+            closeButton.Dock = DockStyle.Top;
+            closeButton.Click += delegate { BeginInvoke(new MethodInvoker(node.Close)); };
+            Controls.Add(closeButton);
             TextBox addressBox = new TextBox();
             addressBox.ReadOnly = true;
             addressBox.Dock = DockStyle.Top;
