@@ -16,8 +16,7 @@ namespace Dorveren.SunSystems.V4
 {
     /// <summary>
     /// Macros of the signed-in program: recording into STANDARD.MDF (seeded from the issued
-    /// SSISSUE.MDF), the free-format dialog's parameter prompts, the debug dialog's steps and the
-    /// macro log.
+    /// SSISSUE.MDF), the macro log and the macro list of template SSRU01.
     /// </summary>
     [TestFixture]
     public class MacroManager_Test
@@ -123,6 +122,37 @@ namespace Dorveren.SunSystems.V4
             Assert.AreEqual('N', lines[3][79]);
             Assert.IsFalse(_manager.IsLogging);
             Assert.IsFalse(macro.IsRunning);
+        }
+
+        /// <summary>
+        /// The macro list of template SSRU01 (F5 on field 4 or later) shows the macro names
+        /// sorted; Enter takes the selected one, Escape leaves without a result.
+        /// </summary>
+        [Test]
+        public void MacroListIsSortedAndEnterTakesTheSelectedName()
+        {
+            MethodInfo keyDown = typeof(MacroQueryForm).GetMethod("HandleGridKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+            using (MacroQueryForm form = new MacroQueryForm())
+            {
+                form.Initialize(_controller.SunSystemsInstance);
+                form.Show();
+                DataGridView grid = Field<DataGridView>(form, "_gridCtrl");
+                Assert.AreEqual("AUTO,MACRO1,MACRO2,PARM",
+                    string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value)));
+                keyDown.Invoke(form, new object[] { grid, new KeyEventArgs(Keys.Escape) });
+                Assert.IsNull(form.Result);
+                Assert.AreNotEqual(DialogResult.OK, form.DialogResult);
+            }
+            using (MacroQueryForm form = new MacroQueryForm())
+            {
+                form.Initialize(_controller.SunSystemsInstance);
+                form.Show();
+                DataGridView grid = Field<DataGridView>(form, "_gridCtrl");
+                grid.CurrentCell = grid.Rows[1].Cells[0];
+                keyDown.Invoke(form, new object[] { grid, new KeyEventArgs(Keys.Enter) });
+                Assert.AreEqual("MACRO1", form.Result);
+                Assert.AreEqual(DialogResult.OK, form.DialogResult);
+            }
         }
     }
 }
