@@ -30,27 +30,20 @@ namespace Dorveren.SunSystems.V4
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "macro_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            File.Copy(Path.Combine(baseDir, "users.xml"), Path.Combine(_dir, "users.xml"));
+            _dir = TestSupport.NewFolder("macro");
             File.WriteAllText(Path.Combine(_dir, MacroFile.PREDEFINED_MACRO_FILE),
-                File.ReadAllText(Path.Combine(baseDir, MacroFile.PREDEFINED_MACRO_FILE)) + PARM);
+                File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MacroFile.PREDEFINED_MACRO_FILE)) + PARM);
             _controller = new SunSystems4Controller();
-            typeof(SunSystems4Controller).GetField("_installDir", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_controller, _dir);
-            Dorveren.SunSystems.App.ApplicationContext context =
-                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
+            TestSupport.SetField(_controller, "_installDir", _dir);
+            Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(_dir);
             CommandLine commandLine = new CommandLine();
             _controller.AddCommandLineArguments(commandLine);
             commandLine.Parse(new string[0]);
             Assert.IsTrue(_controller.PreInitialize(context));
             _frame = new MainFrame(context);
             // As Initialize sets it.
-            typeof(SunSystems4Controller).GetField("_context", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_controller, context);
-            typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_controller, new SunSystemsInstance(_controller, "V"));
+            TestSupport.SetField(_controller, "_context", context);
+            TestSupport.SetField(_controller, "_sunSystemsInstance", new SunSystemsInstance(_controller, "V"));
             _manager = _controller.MacroManager;
             Assert.IsTrue(_manager.LoadMacroFile());
         }
@@ -60,11 +53,6 @@ namespace Dorveren.SunSystems.V4
         {
             _frame.Dispose();
             Directory.Delete(_dir, true);
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         /// <summary>
@@ -136,7 +124,7 @@ namespace Dorveren.SunSystems.V4
             {
                 form.Initialize(_controller.SunSystemsInstance);
                 form.Show();
-                DataGridView grid = Field<DataGridView>(form, "_gridCtrl");
+                DataGridView grid = TestSupport.GetField<DataGridView>(form, "_gridCtrl");
                 Assert.AreEqual("AUTO,MACRO1,MACRO2,PARM",
                     string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value)));
                 keyDown.Invoke(form, new object[] { grid, new KeyEventArgs(Keys.Escape) });
@@ -147,7 +135,7 @@ namespace Dorveren.SunSystems.V4
             {
                 form.Initialize(_controller.SunSystemsInstance);
                 form.Show();
-                DataGridView grid = Field<DataGridView>(form, "_gridCtrl");
+                DataGridView grid = TestSupport.GetField<DataGridView>(form, "_gridCtrl");
                 grid.CurrentCell = grid.Rows[1].Cells[0];
                 keyDown.Invoke(form, new object[] { grid, new KeyEventArgs(Keys.Enter) });
                 Assert.AreEqual("MACRO1", form.Result);

@@ -43,29 +43,25 @@ namespace Dorveren.SunSystems.V4
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "opb_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            File.Copy(Path.Combine(baseDir, "users.xml"), Path.Combine(_dir, "users.xml"));
-            File.Copy(Path.Combine(baseDir, MacroFile.PREDEFINED_MACRO_FILE), Path.Combine(_dir, MacroFile.PREDEFINED_MACRO_FILE));
+            _dir = TestSupport.NewFolder("opb");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MacroFile.PREDEFINED_MACRO_FILE), Path.Combine(_dir, MacroFile.PREDEFINED_MACRO_FILE));
             _controller = new SunSystems4Controller();
-            SetField(_controller, "_installDir", _dir);
+            TestSupport.SetField(_controller, "_installDir", _dir);
             _controller.AddCommandLineArguments(new CommandLine());
-            Dorveren.SunSystems.App.ApplicationContext context =
-                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
+            Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(_dir);
             Assert.IsTrue(_controller.PreInitialize(context));
             _frame = new MainFrame(context);
-            SetField(_controller, "_context", context);
+            TestSupport.SetField(_controller, "_context", context);
             _instance = new SunSystemsInstance(_controller, "V");
-            SetField(_controller, "_sunSystemsInstance", _instance);
+            TestSupport.SetField(_controller, "_sunSystemsInstance", _instance);
             _preference = new UserPreference();
-            SetField(_controller, "_userPreference", _preference);
-            SetField(_controller, "_uiSyncContext", new InlineContext());
+            TestSupport.SetField(_controller, "_userPreference", _preference);
+            TestSupport.SetField(_controller, "_uiSyncContext", new InlineContext());
             // The engine waits in the menu.
-            SetField(_instance, "_activeScreenModel", GetField(_instance, "_menuScreenModel"));
-            _action = Marshal.AllocHGlobal(2);
-            _param = Marshal.AllocHGlobal(5000);
-            _data = Marshal.AllocHGlobal(160);
+            TestSupport.SetField(_instance, "_activeScreenModel", TestSupport.GetField<object>(_instance, "_menuScreenModel"));
+            _action = TestSupport.Blanks(2);
+            _param = TestSupport.Blanks(5000);
+            _data = TestSupport.Blanks(160);
         }
 
         [TearDown]
@@ -77,16 +73,6 @@ namespace Dorveren.SunSystems.V4
             Marshal.FreeHGlobal(_data);
             _frame.Dispose();
             Directory.Delete(_dir, true);
-        }
-
-        private static void SetField(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
-        }
-
-        private static object GetField(object owner, string name)
-        {
-            return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         private static void Write(IntPtr block, int length, string text)
@@ -134,7 +120,7 @@ namespace Dorveren.SunSystems.V4
             _instance.IsHandlingDefaultDatabase = true;
             button.Perform();
             Assert.AreEqual("MACRO2", _controller.MacroManager.ActiveMacro.Name);
-            CollectionAssert.AreEqual(new[] { "RP" }, (System.Collections.IEnumerable)GetField(_instance.ActiveScreenModel, "_commands"));
+            CollectionAssert.AreEqual(new[] { "RP" }, TestSupport.GetField<System.Collections.IEnumerable>(_instance.ActiveScreenModel, "_commands"));
 
             Call("3", "");
             Assert.IsFalse(Bar.Visible);

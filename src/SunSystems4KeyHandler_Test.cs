@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -10,7 +9,6 @@ using Dorveren.SunSystems.V4.App.Resources;
 using Dorveren.SunSystems.V4.Common;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4
@@ -32,22 +30,15 @@ namespace Dorveren.SunSystems.V4
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "kh_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            string users = Path.Combine(_dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
-            _param = Marshal.AllocHGlobal(5000);
-            _data = Marshal.AllocHGlobal(160);
-            Dorveren.SunSystems.App.ApplicationContext context = new Dorveren.SunSystems.App.ApplicationContext(users);
-            _controller = new SunSystems4Controller();
-            _controller.AddCommandLineArguments(new CommandLine());
-            _controller.PreInitialize(context);
+            _dir = TestSupport.NewFolder("kh");
+            _param = TestSupport.Blanks(5000);
+            _data = TestSupport.Blanks(160);
+            Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(_dir);
+            _controller = TestSupport.PreInitialize(context);
             _instance = new SunSystemsInstance(_controller, "V");
             // What Initialize sets before it starts the engine.
-            typeof(SunSystems4Controller).GetField("_context", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_controller, context);
-            typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_controller, _instance);
+            TestSupport.SetField(_controller, "_context", context);
+            TestSupport.SetField(_controller, "_sunSystemsInstance", _instance);
             _instance.ActivateMenuScreenModel();
             _instance.IsMenuActive = true;
             _instance.CurrentBackendSystem = "SS";
@@ -69,8 +60,8 @@ namespace Dorveren.SunSystems.V4
         /// </summary>
         private string AcceptSelection()
         {
-            for (int i = 0; i < 5000; i++) Marshal.WriteByte(_param, i, (byte)' ');
-            for (int i = 0; i < 160; i++) Marshal.WriteByte(_data, i, (byte)' ');
+            TestSupport.Blank(_param, 5000);
+            TestSupport.Blank(_data, 160);
             FieldScreenHandlerParameters field = new FieldScreenHandlerParameters(_param);
             field.FieldNumber = 80;
             ScreenHandlerData data = new ScreenHandlerData(_data, Encoding.Default);

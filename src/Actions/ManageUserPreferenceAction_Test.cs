@@ -33,11 +33,8 @@ namespace Dorveren.SunSystems.V4.Actions
             {
                 _savedColumns = key == null ? null : key.GetValue("CategoryColums");
             }
-            _dir = Path.Combine(Path.GetTempPath(), "pref_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(_dir, "users.xml"));
-            Dorveren.SunSystems.App.ApplicationContext context =
-                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
+            _dir = TestSupport.NewFolder("pref");
+            Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(_dir);
             _controller = new SunSystems4Controller();
             CommandLine commandLine = new CommandLine();
             _controller.AddCommandLineArguments(commandLine);
@@ -74,7 +71,7 @@ namespace Dorveren.SunSystems.V4.Actions
 
         private void SetField(string name, object value)
         {
-            typeof(SunSystems4Controller).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_controller, value);
+            TestSupport.SetField(_controller, name, value);
         }
 
         /// <summary>

@@ -34,11 +34,8 @@ namespace Dorveren.SunSystems.V4.Menu
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "fav_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            string users = Path.Combine(_dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
-            _context = new Dorveren.SunSystems.App.ApplicationContext(users);
+            _dir = TestSupport.NewFolder("fav");
+            _context = TestSupport.NewContext(_dir);
             Assert.IsTrue(_context.SecurityPool.Authenticate("OPERATOR", "operator"));
             ISecurityService security = _context.SecurityPool.GetService();
             Sun4SystemCodeMapper.LoadSystemCodes();
@@ -62,7 +59,7 @@ namespace Dorveren.SunSystems.V4.Menu
 
         private void Set(string field, object value)
         {
-            typeof(SunSystems4Controller).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_controller, value);
+            TestSupport.SetField(_controller, field, value);
         }
 
         /// <summary>

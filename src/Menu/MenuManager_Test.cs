@@ -22,13 +22,10 @@ namespace Dorveren.SunSystems.V4.Menu
         [TestCase("DB2", "System Functions:DE,LD,RP,PR,WN,CW,HM,OB,RX,NL,RU|Financials:JE,LQ|SystemMenu(hidden):SS,FN")]
         public void OperatorMenuFollowsTheDatabasesRestrictions(string database, string expected)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "mm_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string users = Path.Combine(dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
+            string dir = TestSupport.NewFolder("mm");
             try
             {
-                Dorveren.SunSystems.App.ApplicationContext context = new Dorveren.SunSystems.App.ApplicationContext(users);
+                Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(dir);
                 ISecurityService security = context.SecurityPool.GetService();
                 Sun4SystemCodeMapper.LoadSystemCodes();
                 SunSystems4Controller controller = new SunSystems4Controller();

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.UI;
 using LansaRio.Common.Util.CommandLine;
@@ -24,15 +23,12 @@ namespace Dorveren.SunSystems.V4.Model
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "ctl_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(_dir, "users.xml"));
+            _dir = TestSupport.NewFolder("ctl");
             File.WriteAllText(Path.Combine(_dir, "T.MDF"),
                 "[AUTO]01 =\r\nOPERATOR\r\noperator\r\nDE\r\n\r\n[BADPW]01 =\r\nOPERATOR\r\nwrong\r\nDE\r\n\r\n[STAR]01 =\r\n*\r\n*\r\nRP\r\n");
             _controller = new SunSystems4Controller();
             // The install directory is the host program's folder; here it is the temporary one.
-            typeof(SunSystems4Controller).GetField("_installDir", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_controller, _dir);
+            TestSupport.SetField(_controller, "_installDir", _dir);
         }
 
         [TearDown]
@@ -43,7 +39,7 @@ namespace Dorveren.SunSystems.V4.Model
 
         private void PreInitialize(params string[] args)
         {
-            _context = new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
+            _context = TestSupport.NewContext(_dir);
             CommandLine commandLine = new CommandLine();
             _controller.AddCommandLineArguments(commandLine);
             commandLine.Parse(args);
@@ -92,13 +88,10 @@ namespace Dorveren.SunSystems.V4.Model
         {
             PreInitialize();
             SunSystemsInstance instance = new SunSystemsInstance(_controller, "V");
-            typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_controller, instance);
+            TestSupport.SetField(_controller, "_sunSystemsInstance", instance);
             // The engine has opened and waits on the function's action field (80).
-            typeof(SunSystemsInstance).GetField("_closedownState", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(instance, ClosedownState.Open);
-            typeof(SunSystemsInstance).GetField("_acceptField", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(instance, 80);
+            TestSupport.SetField(instance, "_closedownState", ClosedownState.Open);
+            TestSupport.SetField(instance, "_acceptField", 80);
             instance.ActivateMenuScreenModel();
             instance.IsMenuActive = false;
             SunSystemsInstance.IsActionInProgress = false;

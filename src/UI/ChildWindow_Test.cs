@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI
@@ -31,25 +30,18 @@ namespace Dorveren.SunSystems.V4.UI
         [TestCase(Keys.Escape, (byte)'w')]
         public void KeyAnswersTheWindowWait(Keys key, byte status)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "cw_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string users = Path.Combine(dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
-            IntPtr param = Marshal.AllocHGlobal(5000);
-            IntPtr data = Marshal.AllocHGlobal(160);
+            string dir = TestSupport.NewFolder("cw");
+            IntPtr param = TestSupport.Blanks(5000);
+            IntPtr data = TestSupport.Blanks(160);
             try
             {
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
+                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
                 SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
                 InteractiveScreenModel model = instance.InteractiveScreenModel;
                 ChildWindow window = new ChildWindow();
                 typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
                     .SetValue(model, window);
 
-                for (int i = 0; i < 5000; i++) Marshal.WriteByte(param, i, (byte)' ');
-                for (int i = 0; i < 160; i++) Marshal.WriteByte(data, i, (byte)' ');
                 WindowScreenParameters windowParams = new WindowScreenParameters(param);
                 ScreenHandlerData windowData = new ScreenHandlerData(data, Encoding.Default);
 

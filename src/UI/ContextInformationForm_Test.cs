@@ -10,7 +10,6 @@ using Dorveren.SunSystems.V4.Actions;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI
@@ -30,19 +29,14 @@ namespace Dorveren.SunSystems.V4.UI
         [Test]
         public void ContextInfoListsTheSessionAndTheLogonScreenValues()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ctx_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(dir, "users.xml"));
-            IntPtr param = Marshal.AllocHGlobal(5000);
-            IntPtr data = Marshal.AllocHGlobal(160);
+            string dir = TestSupport.NewFolder("ctx");
+            IntPtr param = TestSupport.Blanks(5000);
+            IntPtr data = TestSupport.Blanks(160);
             try
             {
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                Assert.IsTrue(controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(dir, "users.xml"))));
+                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
                 SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
-                typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(controller, instance);
+                TestSupport.SetField(controller, "_sunSystemsInstance", instance);
 
                 // The logon date screen displays fields 18 to 20.
                 DateTimeScreenModel logonScreen = new DateTimeScreenModel(instance);

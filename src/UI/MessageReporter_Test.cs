@@ -7,7 +7,6 @@ using Dorveren.SunSystems.App.UI;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.App.Resources;
 using Dorveren.SunSystems.V4.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI
@@ -27,21 +26,16 @@ namespace Dorveren.SunSystems.V4.UI
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "msg_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(_dir, "users.xml"));
-            _controller = new SunSystems4Controller();
-            _controller.AddCommandLineArguments(new CommandLine());
-            Dorveren.SunSystems.App.ApplicationContext context =
-                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
-            Assert.IsTrue(_controller.PreInitialize(context));
+            _dir = TestSupport.NewFolder("msg");
+            Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(_dir);
+            _controller = TestSupport.PreInitialize(context);
             _frame = new MainFrame(context);
-            SetField(_controller, "_context", context);
+            TestSupport.SetField(_controller, "_context", context);
             _instance = new SunSystemsInstance(_controller, "V");
-            SetField(_controller, "_sunSystemsInstance", _instance);
-            SetField(_controller, "_userPreference", new UserPreference());
+            TestSupport.SetField(_controller, "_sunSystemsInstance", _instance);
+            TestSupport.SetField(_controller, "_userPreference", new UserPreference());
             // Send runs on the calling thread, Post on a pool thread.
-            SetField(_controller, "_uiSyncContext", new SynchronizationContext());
+            TestSupport.SetField(_controller, "_uiSyncContext", new SynchronizationContext());
         }
 
         [TearDown]
@@ -49,11 +43,6 @@ namespace Dorveren.SunSystems.V4.UI
         {
             _frame.Dispose();
             Directory.Delete(_dir, true);
-        }
-
-        private static void SetField(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
         }
 
         /// <summary>

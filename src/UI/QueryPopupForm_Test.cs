@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI
@@ -31,24 +30,16 @@ namespace Dorveren.SunSystems.V4.UI
         [TestCase("lookup", "L")]
         public void ChoiceAnswersTheQueryWait(string choice, string answer)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "qpf_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string users = Path.Combine(dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
-            IntPtr param = Marshal.AllocHGlobal(5000);
-            IntPtr data = Marshal.AllocHGlobal(160);
+            string dir = TestSupport.NewFolder("qpf");
+            IntPtr param = TestSupport.Blanks(5000);
+            IntPtr data = TestSupport.Blanks(160);
             try
             {
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
-                typeof(SunSystems4Controller).GetField("_userPreference", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(controller, new UserPreference());
+                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
+                TestSupport.SetField(controller, "_userPreference", new UserPreference());
                 SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
                 InteractiveScreenModel model = instance.InteractiveScreenModel;
 
-                for (int i = 0; i < 5000; i++) Marshal.WriteByte(param, i, (byte)' ');
-                for (int i = 0; i < 160; i++) Marshal.WriteByte(data, i, (byte)' ');
                 WindowScreenParameters windowParams = new WindowScreenParameters(param);
                 WindowScreenHandlerData windowData = new WindowScreenHandlerData(data, Encoding.Default);
                 QueryPopupForm form = new QueryPopupForm(model, windowParams, windowData, null);

@@ -1,13 +1,11 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using Dorveren.SunSystems.App.Model;
 using Dorveren.SunSystems.App.Navigation.Model;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI
@@ -22,21 +20,15 @@ namespace Dorveren.SunSystems.V4.UI
         [Test, Timeout(10000)]
         public void SearchBoxCodeReachesTheSelectionFieldAccept()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "snn_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string users = Path.Combine(dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
-            IntPtr param = Marshal.AllocHGlobal(5000);
-            IntPtr data = Marshal.AllocHGlobal(160);
+            string dir = TestSupport.NewFolder("snn");
+            IntPtr param = TestSupport.Blanks(5000);
+            IntPtr data = TestSupport.Blanks(160);
             try
             {
-                Dorveren.SunSystems.App.ApplicationContext context = new Dorveren.SunSystems.App.ApplicationContext(users);
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                controller.PreInitialize(context);
+                Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(dir);
+                SunSystems4Controller controller = TestSupport.PreInitialize(context);
                 SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
-                typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(controller, instance);
+                TestSupport.SetField(controller, "_sunSystemsInstance", instance);
                 instance.ActivateMenuScreenModel();
 
                 NavigationGroup group = context.NavigationContext.AddGroup();
@@ -51,8 +43,6 @@ namespace Dorveren.SunSystems.V4.UI
                 provider.Execute(null);
                 Assert.IsFalse(node.SearchEnabled);
 
-                for (int i = 0; i < 5000; i++) Marshal.WriteByte(param, i, (byte)' ');
-                for (int i = 0; i < 160; i++) Marshal.WriteByte(data, i, (byte)' ');
                 FieldScreenHandlerParameters field = new FieldScreenHandlerParameters(param);
                 field.FieldNumber = 80;
                 ScreenHandlerData accepted = new ScreenHandlerData(data, Encoding.Default);

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI
@@ -30,11 +28,6 @@ namespace Dorveren.SunSystems.V4.UI
             }
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         /// <summary>
         /// The records of a two-page report (page length, lines from line 3, "/" page break) end
         /// with the printer record (0,0), which opens the print dialog with the page range preset
@@ -44,17 +37,12 @@ namespace Dorveren.SunSystems.V4.UI
         [TestCase("", 66)]
         public void PrinterRecordOpensTheDialogWithAllPages(string pageLength, int linesPerPage)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "wp_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(dir, "users.xml"));
+            string dir = TestSupport.NewFolder("wp");
             try
             {
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                Assert.IsTrue(controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(dir, "users.xml"))));
+                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
                 CapturingContext ui = new CapturingContext();
-                typeof(SunSystems4Controller).GetField("_uiSyncContext", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(controller, ui);
+                TestSupport.SetField(controller, "_uiSyncContext", ui);
                 WindowsPrint print = new SunSystemsInstance(controller, "V").WindowsPrint;
 
                 print.AppendText(1, 1, pageLength);
@@ -67,16 +55,16 @@ namespace Dorveren.SunSystems.V4.UI
 
                 Assert.AreEqual(1, ui.Sent.Count);
                 PrintService service = (PrintService)ui.Sent[0].Target;
-                IList<string> pages = Field<IList<string>>(service, "_pagesToPrint");
+                IList<string> pages = TestSupport.GetField<IList<string>>(service, "_pagesToPrint");
                 Assert.AreEqual(2, pages.Count);
                 CollectionAssert.AreEqual(new[] { "Ledger report", "1000    Opening balance" },
                     pages[0].Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
                 Assert.AreEqual("Ledger total", pages[1].Trim());
-                PrinterSettings settings = Field<PrintDocument>(service, "_docToPrint").PrinterSettings;
+                PrinterSettings settings = TestSupport.GetField<PrintDocument>(service, "_docToPrint").PrinterSettings;
                 Assert.AreEqual(1, settings.FromPage);
                 Assert.AreEqual(2, settings.ToPage);
                 Assert.AreEqual(2, settings.MaximumPage);
-                Assert.AreEqual(linesPerPage, Field<int>(service, "_linesPerPage"));
+                Assert.AreEqual(linesPerPage, TestSupport.GetField<int>(service, "_linesPerPage"));
             }
             finally
             {

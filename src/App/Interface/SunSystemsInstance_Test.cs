@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using Dorveren.SunSystems.V4.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.App.Interface
@@ -23,17 +22,11 @@ namespace Dorveren.SunSystems.V4.App.Interface
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "ssi_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            string users = Path.Combine(_dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
-            SunSystems4Controller controller = new SunSystems4Controller();
-            controller.AddCommandLineArguments(new CommandLine());
-            controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
-            _instance = new SunSystemsInstance(controller, "V");
-            _action = Marshal.AllocHGlobal(2);
-            _param = Marshal.AllocHGlobal(5000);
-            _data = Marshal.AllocHGlobal(160);
+            _dir = TestSupport.NewFolder("ssi");
+            _instance = new SunSystemsInstance(TestSupport.PreInitialize(TestSupport.NewContext(_dir)), "V");
+            _action = TestSupport.Blanks(2);
+            _param = TestSupport.Blanks(5000);
+            _data = TestSupport.Blanks(160);
         }
 
         [TearDown]
@@ -72,8 +65,6 @@ namespace Dorveren.SunSystems.V4.App.Interface
         [TestCase("X", 14, "", " ")]
         public void FormatCallFormatsTheAmountForTheField(string type, int length, string expected, string status)
         {
-            Write(_param, 0, new string(' ', 5000));
-            Write(_data, 0, new string(' ', 160));
             // Field 3, its length, type, justification A, decimals 2; amount 1234.56.
             Write(_param, 4100, "003" + length.ToString("00") + type + "A  2");
             Write(_data, 62, "000000000001234560");
@@ -107,7 +98,6 @@ namespace Dorveren.SunSystems.V4.App.Interface
                 {
                     File.WriteAllText(Path.Combine(dir, "go"), "");
                 }
-                Write(_param, 0, new string(' ', 5000));
                 Write(_data, 0, (code + program + "RETURN42").PadRight(160));
                 Call("RX");
                 Assert.AreEqual(" ", Marshal.PtrToStringAnsi(_param + 4110, 1));

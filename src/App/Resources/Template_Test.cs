@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI;
 using Dorveren.SunSystems.V4.UI.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.App.Resources
@@ -39,9 +38,7 @@ namespace Dorveren.SunSystems.V4.App.Resources
         [TestCase("FNJE01", 5, null, 2)]
         public void FieldHintsNeedTheirComboBoxContent(string name, int fieldNumber, string conflict, int choices)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "hint_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(dir, "users.xml"));
+            string dir = TestSupport.NewFolder("hint");
             string cwd = Environment.CurrentDirectory;
             object controllerBefore = typeof(HintErrorReporter).GetField("_controller", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             List<string[]> reports = new List<string[]>();
@@ -68,9 +65,7 @@ namespace Dorveren.SunSystems.V4.App.Resources
             answering.IsBackground = true;
             try
             {
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                Assert.IsTrue(controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(dir, "users.xml"))));
+                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
                 // The engine reads its templates from the install folder, the program's working
                 // directory.
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
@@ -9,7 +8,6 @@ using System.Windows.Forms;
 using Dorveren.SunSystems.App.UI;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI.Model
@@ -29,26 +27,19 @@ namespace Dorveren.SunSystems.V4.UI.Model
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "date_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(_dir, "users.xml"));
-            SunSystems4Controller controller = new SunSystems4Controller();
-            controller.AddCommandLineArguments(new CommandLine());
-            Dorveren.SunSystems.App.ApplicationContext context =
-                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
-            Assert.IsTrue(controller.PreInitialize(context));
+            _dir = TestSupport.NewFolder("date");
+            Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(_dir);
+            SunSystems4Controller controller = TestSupport.PreInitialize(context);
             _frame = new MainFrame(context);
-            SetField(controller, "_context", context);
+            TestSupport.SetField(controller, "_context", context);
             _instance = new SunSystemsInstance(controller, "V");
-            SetField(controller, "_sunSystemsInstance", _instance);
-            SetField(controller, "_userPreference", new UserPreference());
-            SetField(controller, "_uiSyncContext", new SynchronizationContext());
+            TestSupport.SetField(controller, "_sunSystemsInstance", _instance);
+            TestSupport.SetField(controller, "_userPreference", new UserPreference());
+            TestSupport.SetField(controller, "_uiSyncContext", new SynchronizationContext());
             SunSystems4Settings.DB_DATE_FORMAT.ValueObject = "dd/MM/yyyy";
             SunSystems4Settings.DATE_SEPARATOR.ValueObject = "/";
-            _param = Marshal.AllocHGlobal(5000);
-            _data = Marshal.AllocHGlobal(160);
-            for (int i = 0; i < 5000; i++) Marshal.WriteByte(_param, i, (byte)' ');
-            for (int i = 0; i < 160; i++) Marshal.WriteByte(_data, i, (byte)' ');
+            _param = TestSupport.Blanks(5000);
+            _data = TestSupport.Blanks(160);
         }
 
         [TearDown]
@@ -58,11 +49,6 @@ namespace Dorveren.SunSystems.V4.UI.Model
             Marshal.FreeHGlobal(_data);
             _frame.Dispose();
             Directory.Delete(_dir, true);
-        }
-
-        private static void SetField(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
         }
 
         /// <summary>
@@ -101,8 +87,7 @@ namespace Dorveren.SunSystems.V4.UI.Model
         [TestCase(DialogResult.Cancel, "!", 1)]
         public void AcceptAfterMessage68AsksForTheDateOnce(DialogResult answer, string status, int nextField)
         {
-            typeof(SunSystemsInstance).GetField("_lastMessageNum", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(_instance, 68);
+            TestSupport.SetField(_instance, "_lastMessageNum", 68);
             FieldScreenHandlerParameters field = new FieldScreenHandlerParameters(_param);
             field.FieldNumber = 1;
             ScreenHandlerData data = new ScreenHandlerData(_data, Encoding.Default);

@@ -8,7 +8,6 @@ using Dorveren.SunSystems.V4.Actions;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
 using LansaRio.Common.GUI.Action;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI.Model
@@ -28,30 +27,21 @@ namespace Dorveren.SunSystems.V4.UI.Model
         [TestCase(typeof(DuptoEndAction), ":", 1)]
         public void ToolbarDuplicateActionsAnswerTheFieldAccept(Type actionType, string status, int nextField)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ism_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string users = Path.Combine(dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
-            IntPtr param = Marshal.AllocHGlobal(5000);
-            IntPtr data = Marshal.AllocHGlobal(160);
+            string dir = TestSupport.NewFolder("ism");
+            IntPtr param = TestSupport.Blanks(5000);
+            IntPtr data = TestSupport.Blanks(160);
             try
             {
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                controller.PreInitialize(new Dorveren.SunSystems.App.ApplicationContext(users));
+                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
                 SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
-                typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(controller, instance);
+                TestSupport.SetField(controller, "_sunSystemsInstance", instance);
                 // A function screen is active (as after its template), shown in a window that
                 // displays nothing.
                 InteractiveScreenModel model = instance.InteractiveScreenModel;
-                typeof(SunSystemsInstance).GetField("_activeScreenModel", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(instance, model);
+                TestSupport.SetField(instance, "_activeScreenModel", model);
                 typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
                     .SetValue(model, new DummyWindow());
 
-                for (int i = 0; i < 5000; i++) Marshal.WriteByte(param, i, (byte)' ');
-                for (int i = 0; i < 160; i++) Marshal.WriteByte(data, i, (byte)' ');
                 FieldScreenHandlerParameters field = new FieldScreenHandlerParameters(param);
                 field.FieldNumber = 1;
                 ScreenHandlerData accepted = new ScreenHandlerData(data, Encoding.Default);

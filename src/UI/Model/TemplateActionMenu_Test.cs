@@ -9,7 +9,6 @@ using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.App.Resources;
 using Dorveren.SunSystems.V4.Model;
 using LansaRio.Common.GUI.Action.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI.Model
@@ -39,26 +38,19 @@ namespace Dorveren.SunSystems.V4.UI.Model
         [TestCase("FNLQ01", null, "&Query|&View|Exit")]
         public void PopulateListsTheTemplateActionsThenViewAndExit(string templateName, string removed, string expected)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "tam_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string users = Path.Combine(dir, "users.xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), users);
+            string dir = TestSupport.NewFolder("tam");
             string cwd = Environment.CurrentDirectory;
             try
             {
                 // The engine reads its templates and messages from the install folder.
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                Dorveren.SunSystems.App.ApplicationContext context = new Dorveren.SunSystems.App.ApplicationContext(users);
-                SunSystems4Controller controller = new SunSystems4Controller();
-                controller.AddCommandLineArguments(new CommandLine());
-                controller.PreInitialize(context);
+                Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(dir);
+                SunSystems4Controller controller = TestSupport.PreInitialize(context);
                 // The user signed in, whose language the templates are asked in.
                 context.SecurityPool.Authenticate("OPERATOR", "operator");
-                typeof(SunSystems4Controller).GetField("_sunSystemsUser", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(controller, new SunSystemsUser(context.User));
+                TestSupport.SetField(controller, "_sunSystemsUser", new SunSystemsUser(context.User));
                 SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
-                typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(controller, instance);
+                TestSupport.SetField(controller, "_sunSystemsInstance", instance);
                 SunSystems4Settings.CURRENT_FORE_MODULE.ValueObject = templateName.Substring(0, 2);
 
                 ScreenNavigationNode node = new ScreenNavigationNode(controller, context.NavigationContext.AddGroup(), null);

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using Dorveren.SunSystems.App.UI;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.Model;
-using LansaRio.Common.Util.CommandLine;
 using NUnit.Framework;
 
 namespace Dorveren.SunSystems.V4.UI
@@ -28,21 +26,15 @@ namespace Dorveren.SunSystems.V4.UI
         [SetUp]
         public void SetUp()
         {
-            _dir = Path.Combine(Path.GetTempPath(), "vr_test_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.xml"), Path.Combine(_dir, "users.xml"));
-            SunSystems4Controller controller = new SunSystems4Controller();
-            controller.AddCommandLineArguments(new CommandLine());
-            Dorveren.SunSystems.App.ApplicationContext context =
-                new Dorveren.SunSystems.App.ApplicationContext(Path.Combine(_dir, "users.xml"));
-            Assert.IsTrue(controller.PreInitialize(context));
+            _dir = TestSupport.NewFolder("vr");
+            Dorveren.SunSystems.App.ApplicationContext context = TestSupport.NewContext(_dir);
+            SunSystems4Controller controller = TestSupport.PreInitialize(context);
             _frame = new MainFrame(context);
-            typeof(SunSystems4Controller).GetField("_context", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, context);
+            TestSupport.SetField(controller, "_context", context);
             _instance = new SunSystemsInstance(controller, "V");
-            typeof(SunSystems4Controller).GetField("_sunSystemsInstance", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(controller, _instance);
-            _param = Marshal.AllocHGlobal(5000);
-            _data = Marshal.AllocHGlobal(160);
+            TestSupport.SetField(controller, "_sunSystemsInstance", _instance);
+            _param = TestSupport.Blanks(5000);
+            _data = TestSupport.Blanks(160);
         }
 
         [TearDown]
@@ -83,11 +75,6 @@ namespace Dorveren.SunSystems.V4.UI
             return new ScreenHandlerData(_data, Encoding.Default);
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         /// <summary>
         /// Find from the top scrolls a match that lies below the rows in view to the top of the
         /// view and selects it; a match on the first row below the view counts as out of view.
@@ -102,7 +89,7 @@ namespace Dorveren.SunSystems.V4.UI
                 form.Controls.Add(view);
                 form.Show();
                 view.Initialize(_instance.InteractiveScreenModel, Record(1, 1, "/66"), new Font(FontFamily.GenericMonospace, 9));
-                int rows = Field<int>(view, "_lineCaptivity");
+                int rows = TestSupport.GetField<int>(view, "_lineCaptivity");
                 Assert.Greater(rows, 1);
 
                 view.InsertToQueue(Record(1, 1, "/66"), Data());
@@ -111,7 +98,7 @@ namespace Dorveren.SunSystems.V4.UI
                     view.InsertToQueue(Record(2 + i, 1, i == rows ? "Target line" : "Line " + i), Data());
                 }
                 view.InsertToQueue(Record(0, 0, "Default printer"), Data());
-                List<string> lines = Field<List<string>>(view, "_lines");
+                List<string> lines = TestSupport.GetField<List<string>>(view, "_lines");
                 for (int i = 0; i < 400 && (lines.Count < rows + 5 || view.DefaultPrinter == null); i++)
                 {
                     Application.DoEvents();
@@ -120,8 +107,8 @@ namespace Dorveren.SunSystems.V4.UI
                 Assert.AreEqual(rows + 5, lines.Count);
 
                 view.SearchText("Target", true, false, true);
-                Assert.AreEqual(rows, Field<VScrollBar>(view, "_vScrollBar").Value);
-                Assert.AreEqual("Target", Field<TextBox>(view, "_contentsDisplay").SelectedText);
+                Assert.AreEqual(rows, TestSupport.GetField<VScrollBar>(view, "_vScrollBar").Value);
+                Assert.AreEqual("Target", TestSupport.GetField<TextBox>(view, "_contentsDisplay").SelectedText);
                 view.PerformClose();
             }
         }
