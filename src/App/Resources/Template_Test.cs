@@ -42,6 +42,8 @@ namespace Dorveren.SunSystems.V4.App.Resources
             string cwd = Environment.CurrentDirectory;
             object controllerBefore = typeof(HintErrorReporter).GetField("_controller", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             List<string[]> reports = new List<string[]>();
+            // A closed modal dialog may stay in OpenForms for a moment; each is answered once.
+            List<Form> answered = new List<Form>();
             bool loaded = false;
             Thread answering = new Thread(() =>
             {
@@ -50,8 +52,9 @@ namespace Dorveren.SunSystems.V4.App.Resources
                     foreach (Form form in Application.OpenForms)
                     {
                         HintErrorDialog dialog = form as HintErrorDialog;
-                        if (dialog != null && dialog.Visible && dialog.IsHandleCreated)
+                        if (dialog != null && dialog.Visible && dialog.IsHandleCreated && !answered.Contains(dialog))
                         {
+                            answered.Add(dialog);
                             dialog.Invoke((MethodInvoker)delegate
                             {
                                 reports.Add(new[] { Text(dialog, "_tempIdTextBox"), Text(dialog, "_fieldNoTextBox"), Text(dialog, "_conflictTextBox") });
