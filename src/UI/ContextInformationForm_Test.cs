@@ -74,8 +74,9 @@ namespace Dorveren.SunSystems.V4.UI
                                     {
                                         rows[item.Text] = item.SubItems[1].Text;
                                     }
-                                    // The list is read once it is filled down to the version row.
-                                    if (!rows.ContainsKey(Messages.ContextInformationForm_Version))
+                                    // The list is read once it is filled down to its last row,
+                                    // the registered usage.
+                                    if (!rows.ContainsKey(Messages.ContextInformationForm_RegisteredUsage))
                                     {
                                         return;
                                     }
