@@ -243,6 +243,7 @@ namespace Dorveren.SunSystems.V4.Model
                 _userPreference = new UserPreference();
                 _userPreference.Load(_sunSystemsUser);
                 _userPreference.MaxSessionsChanged += OnMaxSessionsChanged;
+                _userPreference.OperatorButtonsSwitchChanged += OnOperatorButtonsSwitchChanged;
                 _userPreferenceLoaded.Set();
                 _context.NavigationContext.MaxGroups = _userPreference.MaxSessions;
                 #endregion
@@ -398,6 +399,11 @@ namespace Dorveren.SunSystems.V4.Model
                 // limit.
                 frame.CheckBlankTabNeeded();
             }
+        }
+
+        private void OnOperatorButtonsSwitchChanged(object sender, EventArgs e)
+        {
+            _operatorButtonManager.ResetToolbar(_userPreference.OperatorButtons);
         }
 
         private void RegisterNavigationContextEvents()

@@ -1,7 +1,12 @@
 using System;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Dorveren.SunSystems.App.Navigation.Model;
+using Dorveren.SunSystems.App.UI;
 using Dorveren.SunSystems.V4.App.Interface;
 using Dorveren.SunSystems.V4.UI;
+using LansaRio.Common.GUI.Action.Model;
 using LansaRio.Common.Util.CommandLine;
 using LansaRio.Security.Common;
 using NUnit.Framework;
@@ -77,6 +82,79 @@ namespace Dorveren.SunSystems.V4.Model
             Assert.IsTrue(_context.SecurityPool.Authenticate("OPERATOR", "operator"));
             Assert.Throws<InsufficientPermissionException>(delegate { _controller.Initialize(_context); });
             Assert.IsNull(_controller.SunSystemsInstance);
+        }
+
+        /// <summary>
+        /// The host's start with the engine stand-in (its data in the build output): sign-in,
+        /// Initialize, the frame and its first group. Once the engine waits in the menu,
+        /// whenShown runs; the frame runs until it closes.
+        /// </summary>
+        private void Start(string user, string password, Action<MainFrame> whenShown)
+        {
+            PreInitialize();
+            TestSupport.SetField(_controller, "_installDir", AppDomain.CurrentDomain.BaseDirectory);
+            _context.Controller = _controller;
+            Assert.IsTrue(_context.SecurityPool.Authenticate(user, password));
+            Assert.IsTrue(_controller.Initialize(_context));
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            MainFrame frame = new MainFrame(_context);
+            _controller.OnFrameCreated(frame);
+            _controller.AmendBaseActionModel(frame.BaseActionModel);
+            NavigationGroup group = _context.NavigationContext.AddGroup();
+            _controller.InitializeNavGroup(group);
+            _context.NavigationContext.ActivateGroup(group);
+            frame.FormClosing += delegate(object sender, FormClosingEventArgs e) { e.Cancel = !_controller.IsOkToExit(); };
+            frame.Shown += delegate
+            {
+                // The engine's first menu waits on its function field.
+                while (_controller.SunSystemsInstance.AcceptField != 80)
+                {
+                    Application.DoEvents();
+                }
+                whenShown(frame);
+            };
+            Application.Run(frame);
+        }
+
+        /// <summary>
+        /// J1: a super user without a default database signs in, the engine starts with the
+        /// three-space database code, and the frame closes.
+        /// </summary>
+        [Test]
+        public void SuperUserWithoutDefaultDatabaseStartsTheEngine()
+        {
+            string database = null;
+            Start("ADMIN", "admin", delegate(MainFrame frame)
+            {
+                database = SunSystems4Settings.DATABASE_CODE.ValueString;
+                frame.Close();
+            });
+            Assert.AreEqual("   ", database);
+            Assert.AreEqual(ClosedownState.Closed, _controller.SunSystemsInstance.ClosedownState);
+        }
+
+        /// <summary>
+        /// J19/J20: switching operator buttons off in the preferences removes the bar at once.
+        /// </summary>
+        [Test]
+        public void OperatorButtonsSwitchedOffRemoveTheBarAtOnce()
+        {
+            bool shown = false, visible = true;
+            Start("ADMIN", "admin", delegate(MainFrame frame)
+            {
+                // The bar as the engine's "2" shows it with the switch on.
+                _controller.UserPreference.OperatorButtons = true;
+                _controller.OperatorButtonManager.ResetToolbar(true);
+                Application.DoEvents();
+                ActionModelToolbar bar = frame.BaseActionModel.GetToolbar(OperatorButtonManager.OPERATOR_BUTTON_TOOLBAR);
+                shown = bar.Visible;
+                _controller.UserPreference.OperatorButtons = false;
+                Application.DoEvents();
+                visible = bar.Visible;
+                frame.Close();
+            });
+            Assert.IsTrue(shown);
+            Assert.IsFalse(visible);
         }
 
         /// <summary>
