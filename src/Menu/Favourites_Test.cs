@@ -13,6 +13,7 @@ using Dorveren.SunSystems.V4.FunctionHandlers;
 using Dorveren.SunSystems.V4.Menu.Model;
 using Dorveren.SunSystems.V4.Model;
 using Dorveren.SunSystems.V4.UI;
+using LansaRio.Common.GUI.FormValidation;
 using LansaRio.Security.Common;
 using NUnit.Framework;
 using MenuItem = Dorveren.SunSystems.App.Model.MenuItem;
@@ -223,6 +224,23 @@ namespace Dorveren.SunSystems.V4.Menu
             Assert.IsTrue(_controller.IsMnemonicCodeUnique(new Mnemonic("YUL", "EX1", locale), site.Function.MenuItemGuid));
             Assert.IsTrue(_controller.IsMnemonicCodeUnique(new Mnemonic("YUL", "EX3", locale), Guid.NewGuid()));
             Assert.AreEqual("10:Data Entry,Logon Date|82:Example site,Second site|80:Voucher", Names(favourites));
+        }
+
+        /// <summary>
+        /// J6: a URL that does not parse is refused with a message naming it.
+        /// </summary>
+        [Test]
+        public void UrlLinkThatDoesNotParseIsNamedInTheError()
+        {
+            Load(Saved());
+            using (URLLinkPropertyControl control = new URLLinkPropertyControl((SunSystems4MenuItem)Item("Example site"),
+                _controller.UserPreferredLocale, _controller.DefaultLocale, _controller, Dorveren.SunSystems.App.ViewMode.New))
+            {
+                TextBox url = (TextBox)typeof(URLLinkPropertyControl).GetField("_urlLinkTbx", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+                url.Text = "http://[bad";
+                ValidationError error = Array.Find(control.ValidateContents(), e => e.Control == url);
+                StringAssert.EndsWith("(http://[bad)", error.Message);
+            }
         }
 
         /// <summary>

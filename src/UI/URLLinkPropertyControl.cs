@@ -301,7 +301,7 @@ namespace Dorveren.SunSystems.V4.UI
             }
             catch(UriFormatException)
             {
-                list.Add(new ValidationError(this._urlLinkTbx, Messages.URLLinkPropertyControl_bad_format_error));
+                list.Add(new ValidationError(this._urlLinkTbx, string.Format(Messages.URLLinkPropertyControl_bad_format_error, this._urlLinkTbx.Text)));
             }
 
 			return list;
