@@ -121,6 +121,7 @@ namespace Dorveren.SunSystems.V4.Actions
 				items.Remove(_oldItem);
 				items.Insert(index, _updatedItem);
 				_category.Reset(items);
+				_oldItem = null;
 			}
 		}
 
@@ -140,7 +141,9 @@ namespace Dorveren.SunSystems.V4.Actions
 
 			var items = new System.Collections.Generic.List<MenuItem>(_category.Children);
 
-			int index = items.IndexOf(_oldItem);
+			int index = items.IndexOf(_updatedItem);
+			if (index < 0)
+				return;
 			items.Remove(_updatedItem);
 			items.Insert(index, _oldItem);
 
