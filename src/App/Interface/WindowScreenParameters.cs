@@ -75,6 +75,7 @@ namespace Dorveren.SunSystems.V4.App.Interface
 		private String _noShrink;		/* QRY_CRITERIA_WINDOW not to shrink */
 		private String _count;
 		private String _windowActive;	/* used only for CROSSWINDOW_WINDOW	*/
+		private String _noButtons;
 		private String _sysMenu;		/* Y - Default syatem menu,N- no system menu else program name of menu*/
 		private String _select;			/* says which screen is next		*/
 		private String _program;
@@ -272,7 +273,7 @@ namespace Dorveren.SunSystems.V4.App.Interface
 			{
 				// Inverted test: buttons are assumed unless the flag holds exactly "Y", so a blank
 				// field means the window has buttons.
-				return GetStringField(ref _windowActive, SH_WN_NO_BUTTONS) != "Y";
+				return GetStringField(ref _noButtons, SH_WN_NO_BUTTONS) != "Y";
 			}
 		}
 		/// <summary>
