@@ -45,7 +45,7 @@ namespace Dorveren.SunSystems.V4.App.Resources
         public static readonly Regex DUP_TO_NEXT_REGEX = new Regex(@"^=$", RegexOptions.Compiled);
         public static readonly Regex DUP_TO_END_REGEX = new Regex(@"^:$", RegexOptions.Compiled);
         public static readonly Regex UP_ARROW_REGEX = new Regex(@"{-}$", RegexOptions.Compiled);
-        public static readonly Regex DOWN_ARROW_REGEX = new Regex(@"{+}$", RegexOptions.Compiled);
+        public static readonly Regex DOWN_ARROW_REGEX = new Regex(@"{\+}$", RegexOptions.Compiled);
         public static readonly Regex REPEAT_REGEX = new Regex(@"^DUPLICATE$", RegexOptions.Compiled);
         public static readonly Regex ESCAPE_REGEX = new Regex(@"^!$", RegexOptions.Compiled);
         public static readonly Regex DELAY_REGEX = new Regex(@"^\(DELAY (?<seconds>\d+)\)$", RegexOptions.IgnoreCase);
