@@ -46,7 +46,7 @@ namespace Dorveren.SunSystems.V4.App.Resources
             while (pos < readbuff.Length)
             {
                 int len = Math.Min(readbuff.Length - pos, READLENGTH);
-                String data = encoding.GetString(readbuff, pos, len);
+                String data = encoding.GetString(readbuff, pos, len).TrimEnd('\0');
                 if (data == null || data.Trim().Length == 0) break; // NOTE !!!!! SP may send a trailing blank row !!!!!!!
                 byte[] line = encoding.GetBytes(data.TrimEnd());
                 lines.Add(line);
