@@ -219,9 +219,9 @@ namespace Dorveren.SunSystems.V4
                 }
                 else
                 {
-                    // An unknown macro name clears the active macro, but the command text itself
+                    // An unknown macro name stops the active macro, but the command text itself
                     // is still returned.
-                    ActiveMacro = null;
+                    ActiveMacro.IsRunning = false;
                 }
             }
            

@@ -113,6 +113,18 @@ namespace Dorveren.SunSystems.V4
         }
 
         /// <summary>
+        /// A macro whose line calls a macro the file lacks stops there, and the run ends.
+        /// </summary>
+        [Test]
+        public void CallOfAnUnknownMacroEndsTheRun()
+        {
+            File.AppendAllText(Path.Combine(_dir, MacroFile.STANDARD_MACRO_FILE), "\r\n[CALLER] =\r\n[NOSUCH]\r\nDE\r\n");
+            Assert.IsTrue(_manager.LoadMacroFile());
+            _manager.RunMacro(_manager.GetMacro("CALLER"), 0);
+            Assert.IsFalse(_manager.IsMacroRunning);
+        }
+
+        /// <summary>
         /// The macro list of template SSRU01 (F5 on field 4 or later) shows the macro names
         /// sorted; Enter takes the selected one, Escape leaves without a result.
         /// </summary>
