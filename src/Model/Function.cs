@@ -112,10 +112,19 @@ namespace Dorveren.SunSystems.V4.Model
         }
 
         //get set
+        [XmlIgnore]
         public Uri UrlLink
         {
             get { return this._urlLink; }
             set { this._urlLink = value; }
+        }
+
+        // XML form of UrlLink, written as the "UrlLink" element.
+        [XmlElement("UrlLink")]
+        public string UrlLinkText
+        {
+            get { return this._urlLink == null ? null : this._urlLink.OriginalString; }
+            set { this._urlLink = value == null ? null : new Uri(value, UriKind.RelativeOrAbsolute); }
         }
 
         //get set
@@ -233,6 +242,7 @@ namespace Dorveren.SunSystems.V4.Model
             XmlWriter writer = XmlWriter.Create(stringBuilder);
             XmlSerializer serializer = new XmlSerializer(typeof(Function));
             serializer.Serialize(writer, function);
+            writer.Flush();
 
             return stringBuilder.ToString();
         }
