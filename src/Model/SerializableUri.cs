@@ -67,6 +67,11 @@ namespace Dorveren.SunSystems.V4.Model
             // ReadString takes the element's text, and ReadEndElement consumes the closing tag,
             // leaving the reader after this element for XmlSerializer. An empty value leaves both
             // Uri and OriginalString null.
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
             string value = reader.ReadString();
             reader.ReadEndElement();
             if (!string.IsNullOrEmpty(value))
