@@ -2030,6 +2030,7 @@ namespace Dorveren.SunSystems.V4.Model
                                                                                                               false);
                                 // The "***" entries are added on top of whichever set was loaded
                                 // above.
+                                if (ss4Menus != null && _permisstions != null)
                                 foreach (SystemRestriction restriction in ss4Menus.Restrictions)
                                 {
                                     _permisstions.Add(restriction);
