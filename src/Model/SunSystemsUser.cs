@@ -209,7 +209,8 @@ namespace Dorveren.SunSystems.V4.Model {
       /// <param name="securityService">the security service to check against</param>
       public static bool IsSunSystems4User(Guid userId, ISecurityService securityService) {
          ArgumentHelper.CheckNotNull("securityService", securityService);
-         return IsSunSystems4User(GetUserByUserId(userId, securityService));
+         User user = GetUserByUserId(userId, securityService);
+         return user != null && IsSunSystems4User(user);
       }
 
       #region get user by user id
