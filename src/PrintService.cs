@@ -198,8 +198,11 @@ namespace Dorveren.SunSystems.V4
                     // Scale text for printer
                     ScaleReport(e);
                     // Print current page
-                    e.Graphics.DrawString(_pagesToPrint[_currentPage], _printFont, Brushes.Black,
-                        e.MarginBounds.X, e.MarginBounds.Y);
+                    if (_currentPage < _pagesToPrint.Count)
+                    {
+                        e.Graphics.DrawString(_pagesToPrint[_currentPage], _printFont, Brushes.Black,
+                            e.MarginBounds.X, e.MarginBounds.Y);
+                    }
 
                     _currentPage++;
 
