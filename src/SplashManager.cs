@@ -15,6 +15,8 @@ namespace Dorveren.SunSystems.V4
         private const String SPLASH_PATH_FORMAT = "{0}/{1}";
 		private static String _installDir = null;
         private static SplashForm _form;
+        private static readonly Object _formLock = new Object();
+        private static Boolean _closeRequested = false;
 
 		public static void OpenSplash(String[] args)
 		{
@@ -25,6 +27,10 @@ namespace Dorveren.SunSystems.V4
             {
                 // ShowDialog blocks, so the splash runs on its own thread with its own message
                 // loop, and start-up on the calling thread continues.
+                lock (_formLock)
+                {
+                    _closeRequested = false;
+                }
                 Thread t = new Thread(new ThreadStart(ShowSplashForm));
                 t.Name = "Splash Form Thread";
                 t.Start();
@@ -48,25 +54,38 @@ namespace Dorveren.SunSystems.V4
 
         private static void ShowSplash(String imagePath)
         {
-            if (_form == null)
+            SplashForm form;
+            lock (_formLock)
             {
-                _form = new SplashForm();
+                if (_closeRequested)
+                {
+                    return;
+                }
+                if (_form == null)
+                {
+                    _form = new SplashForm();
+                }
+                form = _form;
             }
             
             Image image = Image.FromFile(imagePath);
-            _form.Size = image.Size;
-            _form.BackgroundImage = image;
+            form.Size = image.Size;
+            form.BackgroundImage = image;
 
-            _form.ShowDialog();
+            form.ShowDialog();
         }
 
         public static void CloseSplash()
         {
-            if (_form != null)
+            lock (_formLock)
             {
-                _form.CloseForm();
+                _closeRequested = true;
+                if (_form != null)
+                {
+                    _form.CloseForm();
 
-                _form = null;
+                    _form = null;
+                }
             }
         }
 
