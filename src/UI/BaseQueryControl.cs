@@ -324,7 +324,19 @@ namespace Dorveren.SunSystems.V4.UI
                 line = _maxLineNr;
             }
 
-            int height = _labels[line].Top + _lineHeight;
+            Label lastLabel;
+            int height;
+            if (_labels.TryGetValue(line, out lastLabel))
+            {
+                height = lastLabel.Top + _lineHeight;
+            }
+            else
+            {
+                // No label on that row yet, so the height follows the row position CreateLabel uses.
+                int offset = (_queryType == QueryType.EmbeddedQuery) ? 0 : 1;
+                height = Math.Max(0, _lineHeight * (line - _startLine - offset) + _lineHeight);
+            }
+
             _currentSize = new Size(this.ClientSize.Width, height);
             // Keeps the scroll bar from extending past the control.
             if (vScrollBar1.Height > this.Height)
