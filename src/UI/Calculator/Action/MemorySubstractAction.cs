@@ -41,6 +41,10 @@ namespace Dorveren.SunSystems.V4.UI.Calculator.Action
                 double output = double.Parse(_calc.OutputNum, _calc.Controller.NumberFormatInfo);
                 memoryDouble -= output;
                 _calc.MemoryNum = memoryDouble.ToString(_calc.Controller.NumberFormatInfo);
+                if (_calc.IsNeedRecord)
+                {
+                    _calc.Controller.SendCalculatorMacroContent(_calc.OutputNum);
+                }
                 _calc.Controller.SendCalculatorMacroContent(CalculatorCodes.MemorySubstract);
                 _calc.IsNeedRecord = false;
             }
