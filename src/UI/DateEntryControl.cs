@@ -155,7 +155,7 @@ namespace Dorveren.SunSystems.V4.UI
                 case LansaRio.Common.GUI.Controls.DateType.DotNetDate:
                     // Update the date and textbox
                     _input.Text = _calendarDate.ToString(base.DateUICultureInfo.DateTimeFormat.ShortDatePattern, base.DateUICultureInfo);
-                    _date = _calendarDate.ToString(base.DateValueCultureInfo.DateTimeFormat.ShortDatePattern, base.DateUICultureInfo);
+                    _date = _calendarDate.ToString(base.DateValueCultureInfo.DateTimeFormat.ShortDatePattern, base.DateValueCultureInfo);
                     break;
                 // These types show the stored string unchanged, so text committed with Enter
                 // reappears upper-cased.
