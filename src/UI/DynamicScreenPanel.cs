@@ -513,7 +513,7 @@ namespace Dorveren.SunSystems.V4.UI
         {
             ScreenField fieldNext = _displayModel.GetField(field.FieldNumber, line);
             
-            if (!fieldNext.IsControlCreated)
+            if (fieldNext != null && !fieldNext.IsControlCreated)
             {
                 this.CreateElementControl(fieldNext); 
                 fieldNext.IsVisible = true;
