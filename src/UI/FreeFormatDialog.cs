@@ -178,6 +178,7 @@ public class FreeFormatDialog : System.Windows.Forms.Form
         string macroNameUpper = this._macrosCbx.Text.ToUpper();
         Macro macro = this._macroManager.GetMacro(macroNameUpper);
         this._parameters.Clear();
+        this._isSettingParams = false;
         if (macro != null)
         {
             this._parameters.AddRange(macro.GetParamList());
