@@ -379,9 +379,12 @@ namespace Dorveren.SunSystems.V4.UI.Model
                 // ("&") keep the current field so the back end asks for it again. Every other
                 // status moves on one field. For example, field 5 becomes 4 with "B" and 6 with "
                 // ".
-                if (_fieldParams.Status.Equals("B") && _fieldParams.FieldNumber > 1)
+                if (_fieldParams.Status.Equals("B"))
                 {
-                    _fieldParams.FieldNumber -= 1;
+                    if (_fieldParams.FieldNumber > 1)
+                    {
+                        _fieldParams.FieldNumber -= 1;
+                    }
                 }
                 else
                 {
@@ -878,13 +881,16 @@ namespace Dorveren.SunSystems.V4.UI.Model
                 }
             }
 
-            _activeWindow.PreviousWindow = previousWindow;
+            if (_activeWindow != previousWindow)
+            {
+                _activeWindow.PreviousWindow = previousWindow;
+            }
             // A scrollbar window does not take over the active state of the previous window. Only
             // its panel buffering is stopped.
             if (!formWithScrollbars)
             {
                 _activeWindow.IsActive = true;
-                if (previousWindow != null)
+                if (previousWindow != null && previousWindow != _activeWindow)
                 {
                     previousWindow.IsActive = false;
                 }

@@ -21,10 +21,11 @@ namespace Dorveren.SunSystems.V4.UI.Model
         /// <summary>
         /// The toolbar's Duplicate and Dup-to-end answer the pending accept with their marks:
         /// Duplicate "." (copy from the previous entry, go on to the next field), Dup-to-end ":"
-        /// (the back end asks for the same field again).
+        /// (the back end asks for the same field again). Back ("B", no action) on field 1 stays there.
         /// </summary>
         [TestCase(typeof(DuplicateAction), ".", 2)]
         [TestCase(typeof(DuptoEndAction), ":", 1)]
+        [TestCase(null, "B", 1)]
         public void ToolbarDuplicateActionsAnswerTheFieldAccept(Type actionType, string status, int nextField)
         {
             string dir = TestSupport.NewFolder("ism");
@@ -56,8 +57,15 @@ namespace Dorveren.SunSystems.V4.UI.Model
                     Thread.Sleep(25);
                 }
 
-                AbstractAction action = (AbstractAction)Activator.CreateInstance(actionType, null, controller);
-                action.Perform();
+                if (actionType == null)
+                {
+                    model.CompleteAccept(status, "", 2);
+                }
+                else
+                {
+                    AbstractAction action = (AbstractAction)Activator.CreateInstance(actionType, null, controller);
+                    action.Perform();
+                }
                 Assert.IsTrue(engine.Join(10000), "the accept was not answered");
                 Assert.AreEqual(status, Marshal.PtrToStringAnsi(param + 4110, 1));
                 Assert.AreEqual(nextField.ToString("000"), Marshal.PtrToStringAnsi(param + 4100, 3));
