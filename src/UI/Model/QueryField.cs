@@ -127,12 +127,12 @@ namespace Dorveren.SunSystems.V4.UI.Model
 
 		/// <summary>
 		/// Needs QueryData to be set. The value should match length, or later columns shift.
-		/// Nothing is written unless the data extends past the slot: for a 27-character string,
-		/// SetDataLength (25+2) is ignored.
+		/// Nothing is written unless the data covers the whole slot: for a 27-character string,
+		/// SetDataLength (25+2) is written.
 		/// </summary>
 		private void SetData( int offset, int length, string value )
 		{
-			if( _queryData.Length > offset + length )
+			if( _queryData.Length >= offset + length )
 			{
 				string beforeNeedle = _queryData.Substring( 0, offset );
 				string afterNeedle = _queryData.Substring( offset + length );
