@@ -13,7 +13,7 @@ namespace Dorveren.SunSystems.V4.UI
     {
         private ScreenField _field;
 
-        private string _initialNum;
+        private string _initialNum = string.Empty;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="NumericControl"/> class.
