@@ -309,7 +309,7 @@ namespace Dorveren.SunSystems.V4.UI {
             // search control. The container then handles the accept for every field.
             if (this._fieldNr == 80)
             {
-                var navNode = this._parentWindow.NavNode as ScreenNavigationNode;
+                var navNode = this._parentWindow != null ? this._parentWindow.NavNode as ScreenNavigationNode : null;
 
                 if (navNode != null)
                 {
