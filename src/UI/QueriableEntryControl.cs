@@ -17,6 +17,7 @@ namespace Dorveren.SunSystems.V4.UI
     public class QueriableEntryControl : UserControl, IFieldValues
     {
         private QueryField _queryField;
+        private bool _buttonRequestedVisible = true;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="QueriableEntryControl" /> class.
@@ -174,10 +175,11 @@ namespace Dorveren.SunSystems.V4.UI
             }
             set
             {
-                // Visible reads false while the control is not shown. Setting true on a hidden
-                // control therefore still calls SetButtonVisible.
-                if(_lookupButton.Visible != value)
+                // Visible reads false while the control is not shown, so the requested state is
+                // tracked separately and compared instead.
+                if(_buttonRequestedVisible != value)
                 {
+                    _buttonRequestedVisible = value;
                     SetButtonVisible(value);
                 }
             }
