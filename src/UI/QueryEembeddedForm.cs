@@ -159,7 +159,7 @@ namespace Dorveren.SunSystems.V4.UI
             {
                 ScreenField field = _contentPanel.DisplayModel.GetField(fieldParams.FieldNumber, fieldParams.FieldLineNumber);
 
-                if (_queryWindows.ContainsKey(_activeWindowNumber))
+                if (field != null && _queryWindows.ContainsKey(_activeWindowNumber))
                 {
                     _queryWindows[_activeWindowNumber].PerformDisplay(model, fieldParams, data, field.Start, field.Line);
                 }
