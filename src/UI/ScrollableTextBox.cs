@@ -60,11 +60,12 @@ namespace Dorveren.SunSystems.V4.UI
         {
             get { return GetScrollPos(Handle, 1); }
             // Bar 1 is SB_VERT. The bar is moved without redraw, then the text is scrolled by the
-            // same count.
+            // difference from the previous position.
             set
             {
+                int old = GetScrollPos(Handle, 1);
                 int val = SetScrollPos(Handle, 1, value, false);
-                SendMessage(Handle, (int)EM_LINESCROLL, 0, value);
+                SendMessage(Handle, (int)EM_LINESCROLL, 0, value - old);
             }
         }
 
@@ -151,8 +152,9 @@ namespace Dorveren.SunSystems.V4.UI
         /// <returns></returns>
         public void SetScrollPos(int pos)
         {
+            int old = GetScrollPos(Handle, 1);
             int val = SetScrollPos(Handle, 1, pos, false);
-            SendMessage(Handle, (int)EM_LINESCROLL, 0, pos);
+            SendMessage(Handle, (int)EM_LINESCROLL, 0, pos - old);
         }
 
         /// <summary>
