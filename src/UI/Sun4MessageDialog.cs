@@ -331,8 +331,9 @@ namespace Dorveren.SunSystems.V4.UI
 
                 Button button = sender as Button;
 
-                // A click leaves KeyValue unset, and a key press leaves MessageDialogResult None.
+                // A click clears KeyValue, and a key press leaves MessageDialogResult None.
                 // Callers tell the two outcomes apart this way.
+                _result.KeyValue = null;
                 _result.MessageDialogResult = (MessageDialogResult)button.Tag;
 
                 // close when button clicked
