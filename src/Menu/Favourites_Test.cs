@@ -227,19 +227,21 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J6: a URL that does not parse is refused with a message naming it.
+        /// J6: a URL that does not parse, as typed or with the "http://" that saving puts before a
+        /// relative one, is refused with a message naming it.
         /// </summary>
-        [Test]
-        public void UrlLinkThatDoesNotParseIsNamedInTheError()
+        [TestCase("http://[bad")]
+        [TestCase("[bad")]
+        public void UrlLinkThatDoesNotParseIsNamedInTheError(string typed)
         {
             Load(Saved());
             using (URLLinkPropertyControl control = new URLLinkPropertyControl((SunSystems4MenuItem)Item("Example site"),
                 _controller.UserPreferredLocale, _controller.DefaultLocale, _controller, Dorveren.SunSystems.App.ViewMode.New))
             {
                 TextBox url = (TextBox)typeof(URLLinkPropertyControl).GetField("_urlLinkTbx", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
-                url.Text = "http://[bad";
+                url.Text = typed;
                 ValidationError error = Array.Find(control.ValidateContents(), e => e.Control == url);
-                StringAssert.EndsWith("(http://[bad)", error.Message);
+                StringAssert.EndsWith("(" + typed + ")", error.Message);
             }
         }
 

@@ -298,6 +298,11 @@ namespace Dorveren.SunSystems.V4.UI
             try
             {
                 Uri url = new Uri(this._urlLinkTbx.Text, UriKind.RelativeOrAbsolute);
+
+                if (!url.IsAbsoluteUri)
+                {
+                    url = new Uri("http://" + this._urlLinkTbx.Text);
+                }
             }
             catch(UriFormatException)
             {
