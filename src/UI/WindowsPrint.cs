@@ -101,7 +101,7 @@ namespace Dorveren.SunSystems.V4.UI
             // Complete missing/empty blocks to match agreed page size by appending empty blocks
             while (_currentBlock < block)
             {
-                _cache.Append(BLANK_BLOCK);
+                _lineStr += BLANK_BLOCK;
                 _currentBlock++;
             }
 
@@ -143,7 +143,7 @@ namespace Dorveren.SunSystems.V4.UI
         /// </summary>
         void DataRetrieveCompleted(string text)
         {
-            if (_cache.Length > _startIndex)
+            if (_cache.Length > _startIndex || !string.IsNullOrEmpty(_lineStr))
             {
                 AssemblePage();
             }

@@ -71,5 +71,36 @@ namespace Dorveren.SunSystems.V4.UI
                 Directory.Delete(dir, true);
             }
         }
+
+        /// <summary>
+        /// A report of one line prints that line; a block skipped between its pieces is a blank of
+        /// 160 characters between them.
+        /// </summary>
+        [Test]
+        public void OneLineReportKeepsItsLineAndColumns()
+        {
+            string dir = TestSupport.NewFolder("wp");
+            try
+            {
+                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
+                CapturingContext ui = new CapturingContext();
+                TestSupport.SetField(controller, "_uiSyncContext", ui);
+                WindowsPrint print = new SunSystemsInstance(controller, "V").WindowsPrint;
+
+                print.AppendText(1, 1, "20");
+                print.AppendText(3, 1, "Account");
+                print.AppendText(3, 3, "Balance");
+                print.AppendText(0, 0, "");
+
+                PrintService service = (PrintService)ui.Sent[0].Target;
+                IList<string> pages = TestSupport.GetField<IList<string>>(service, "_pagesToPrint");
+                Assert.AreEqual(1, pages.Count);
+                Assert.AreEqual("Account" + new string(' ', 160) + "Balance", pages[0].TrimEnd());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
