@@ -43,7 +43,11 @@ namespace Dorveren.SunSystems.V4.UI.Calculator.Action
             double output = double.Parse(_calc.OutputNum, _calc.Controller.NumberFormatInfo);
             memoryDouble += output;
             _calc.MemoryNum = memoryDouble.ToString(_calc.Controller.NumberFormatInfo);
-            // Records the fixed "M+" code, not the value.
+            // A typed number not yet recorded is recorded first, so replay adds the same value.
+            if (_calc.IsNeedRecord)
+            {
+                _calc.Controller.SendCalculatorMacroContent(_calc.OutputNum);
+            }
             _calc.Controller.SendCalculatorMacroContent(CalculatorCodes.MemoryAdd);
             _calc.IsNeedRecord = false;
         }
