@@ -167,7 +167,7 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J5: the function picker lists the menu's visible functions, narrowed by type and by a
+        /// The function picker lists the menu's visible functions, narrowed by type and by a
         /// text found anywhere in the name, whatever its case.
         /// </summary>
         [Test]
@@ -210,7 +210,7 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J6: a shortcut's code may not repeat one already in favourites, also among favourites
+        /// A shortcut's code may not repeat one already in favourites, also among favourites
         /// read back after a restart; the item's own code stays allowed.
         /// </summary>
         [Test]
@@ -227,7 +227,7 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J6: a URL that does not parse, as typed or with the "http://" that saving puts before a
+        /// A URL that does not parse, as typed or with the "http://" that saving puts before a
         /// relative one, is refused with a message naming it.
         /// </summary>
         [TestCase("http://[bad")]
@@ -246,7 +246,7 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J7: Copy to favourites adds the selected items of a standard group to favourites, in
+        /// Copy to favourites adds the selected items of a standard group to favourites, in
         /// their own categories, skipping those already there.
         /// </summary>
         [Test]
@@ -270,7 +270,7 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J8: favourites are saved in their order, without the deleted ones, and a restart reads
+        /// Favourites are saved in their order, without the deleted ones, and a restart reads
         /// them back so.
         /// </summary>
         [Test]
@@ -287,7 +287,7 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J9: a favourite edited in its properties (a copy saved over the original, as the
+        /// A favourite edited in its properties (a copy saved over the original, as the
         /// Properties action does) shows its new name and code, and keeps them after a restart.
         /// </summary>
         [Test]
@@ -310,7 +310,7 @@ namespace Dorveren.SunSystems.V4.Menu
         }
 
         /// <summary>
-        /// J10: a URL link opens a web node at its address; an application link runs the program
+        /// A URL link opens a web node at its address; an application link runs the program
         /// with the session's voucher in SUNSYSTEMS_VOUCHER.
         /// </summary>
         [Test]

@@ -117,7 +117,7 @@ namespace Dorveren.SunSystems.V4.Model
         }
 
         /// <summary>
-        /// J1: a super user without a default database signs in, the engine starts with the
+        /// A super user without a default database signs in, the engine starts with the
         /// three-space database code, and the frame closes.
         /// </summary>
         [Test]
@@ -134,7 +134,7 @@ namespace Dorveren.SunSystems.V4.Model
         }
 
         /// <summary>
-        /// J19/J20: switching operator buttons off in the preferences removes the bar at once.
+        /// Switching operator buttons off in the preferences removes the bar at once.
         /// </summary>
         [Test]
         public void OperatorButtonsSwitchedOffRemoveTheBarAtOnce()
