@@ -787,7 +787,7 @@ namespace Dorveren.SunSystems.V4.Model
             if (ClosedownState.Closed == _sunSystemsInstance.ClosedownState)
                 return true;
 
-            if (_sunSystemsInstance.AcceptField == 80)
+            if (_sunSystemsInstance.AcceptField == InteractiveScreenModel.SELECTION_FIELD_NUM)
             {
                 
                 // With a function still open, only that function is closed and this exit is

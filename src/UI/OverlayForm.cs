@@ -307,7 +307,7 @@ namespace Dorveren.SunSystems.V4.UI {
             this._fieldNr = fieldParams.FieldNumber;
             // Field 80 enables search on the node and pushes the trimmed data into the current
             // search control. The container then handles the accept for every field.
-            if (this._fieldNr == 80)
+            if (this._fieldNr == InteractiveScreenModel.SELECTION_FIELD_NUM)
             {
                 var navNode = this._parentWindow != null ? this._parentWindow.NavNode as ScreenNavigationNode : null;
 
@@ -424,7 +424,7 @@ namespace Dorveren.SunSystems.V4.UI {
                     // function.
                     if (this._formContainer.AcceptField == null && this._screenModel.ActiveWindow is ScreenPanel)
                     {
-                        if (this._fieldNr == 80)
+                        if (this._fieldNr == InteractiveScreenModel.SELECTION_FIELD_NUM)
                         {
                             this._screenModel.CompleteAccept(" ", BaseResponseTable.Main, 81);
                         }

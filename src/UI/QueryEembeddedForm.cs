@@ -221,7 +221,7 @@ namespace Dorveren.SunSystems.V4.UI
                 if (_activeWindowNumber == _windowNumber)
                 {
                     int fieldNo = fieldParams.FieldNumber;
-                    bool window2Hotkey = fieldNo == 80;
+                    bool window2Hotkey = fieldNo == InteractiveScreenModel.SELECTION_FIELD_NUM;
                     if (window2Hotkey)
                     {
                         _screenNode.SearchEnabled = true;

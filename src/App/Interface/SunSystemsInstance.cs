@@ -1992,7 +1992,7 @@ namespace Dorveren.SunSystems.V4.App.Interface
 			{
 				// Field 80 is the function field, which is aborted. Any other accepted field is
 				// cancelled instead.
-				if (_acceptField == 80)
+				if (_acceptField == InteractiveScreenModel.SELECTION_FIELD_NUM)
 				{
 					_activeScreenModel.AbortAccept();
 				}
@@ -2033,7 +2033,7 @@ namespace Dorveren.SunSystems.V4.App.Interface
 				if (_activeAcceptParams != null)
 				{
 					//Accept Function screen : return XX when close from XX.
-					if (_acceptField == 80)
+					if (_acceptField == InteractiveScreenModel.SELECTION_FIELD_NUM)
 					{
 						_activeAcceptParams.SetSuccessStatus();
 						if (_closedownState == ClosedownState.CloseFunction)

@@ -206,7 +206,7 @@ namespace Dorveren.SunSystems.V4.UI.Model
 
 				_hasSetDefaultDatabase = true;
 			}
-			else if( pars.FieldNumber == 80 )
+			else if( pars.FieldNumber == InteractiveScreenModel.SELECTION_FIELD_NUM )
 			{
 				string commandValue = string.Empty;
 

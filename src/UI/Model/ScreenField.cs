@@ -580,7 +580,7 @@ namespace Dorveren.SunSystems.V4.UI.Model
                 {
                     decimalPlaces = 0;
                     bool processCustomerDefinedDecimalPlaces = _panel != null
-                        && _panel.FieldParameters != null && _panel.FieldParameters.FieldNumber != 80
+                        && _panel.FieldParameters != null && _panel.FieldParameters.FieldNumber != InteractiveScreenModel.SELECTION_FIELD_NUM
                         && _panel.FieldParameters.DecimalPlaces >= 0;
                     if (processCustomerDefinedDecimalPlaces)
                     {
