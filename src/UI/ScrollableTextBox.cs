@@ -64,7 +64,7 @@ namespace Dorveren.SunSystems.V4.UI
             set
             {
                 int old = GetScrollPos(Handle, 1);
-                int val = SetScrollPos(Handle, 1, value, false);
+                SetScrollPos(Handle, 1, value, false);
                 SendMessage(Handle, (int)EM_LINESCROLL, 0, value - old);
             }
         }
@@ -153,7 +153,7 @@ namespace Dorveren.SunSystems.V4.UI
         public void SetScrollPos(int pos)
         {
             int old = GetScrollPos(Handle, 1);
-            int val = SetScrollPos(Handle, 1, pos, false);
+            SetScrollPos(Handle, 1, pos, false);
             SendMessage(Handle, (int)EM_LINESCROLL, 0, pos - old);
         }
 
