@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Dorveren.SunSystems.App.UI;
 using Dorveren.SunSystems.V4.Model;
@@ -93,10 +92,8 @@ namespace Dorveren.SunSystems.V4.Actions
                     _frame.BeginInvoke(edit);
                     return;
                 }
-                ((NumericUpDown)typeof(SunSystemsPreferenceDialog).GetField("_categoryColumnsCtrol", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .GetValue(dialog)).Value = 2;
-                ((CheckBox)typeof(SunSystemsPreferenceDialog).GetField("_operatorButtonsCtrol", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .GetValue(dialog)).Checked = false;
+                TestSupport.GetField<NumericUpDown>(dialog, "_categoryColumnsCtrol").Value = 2;
+                TestSupport.GetField<CheckBox>(dialog, "_operatorButtonsCtrol").Checked = false;
                 ((Button)dialog.AcceptButton).PerformClick();
             };
             _frame.BeginInvoke(edit);

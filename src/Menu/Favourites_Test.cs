@@ -189,9 +189,9 @@ namespace Dorveren.SunSystems.V4.Menu
             }
             FunctionPickupControl picker = new FunctionPickupControl();
             picker.Initialize(_controller, candidates.ToArray());
-            ListView list = (ListView)typeof(FunctionPickupControl).GetField("_functionsList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
-            ComboBox types = (ComboBox)typeof(FunctionPickupControl).GetField("_filterTypeComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
-            TextBox text = (TextBox)typeof(FunctionPickupControl).GetField("_searchTbx", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
+            ListView list = TestSupport.GetField<ListView>(picker, "_functionsList");
+            ComboBox types = TestSupport.GetField<ComboBox>(picker, "_filterTypeComboBox");
+            TextBox text = TestSupport.GetField<TextBox>(picker, "_searchTbx");
             Assert.AreEqual(12, list.Items.Count);
 
             text.Text = "WIN";
@@ -238,7 +238,7 @@ namespace Dorveren.SunSystems.V4.Menu
             using (URLLinkPropertyControl control = new URLLinkPropertyControl((SunSystems4MenuItem)Item("Example site"),
                 _controller.UserPreferredLocale, _controller.DefaultLocale, _controller, Dorveren.SunSystems.App.ViewMode.New))
             {
-                TextBox url = (TextBox)typeof(URLLinkPropertyControl).GetField("_urlLinkTbx", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+                TextBox url = TestSupport.GetField<TextBox>(control, "_urlLinkTbx");
                 url.Text = typed;
                 ValidationError error = Array.Find(control.ValidateContents(), e => e.Control == url);
                 StringAssert.EndsWith("(" + typed + ")", error.Message);

@@ -39,8 +39,7 @@ namespace Dorveren.SunSystems.V4.UI
                 SunSystemsInstance instance = new SunSystemsInstance(controller, "V");
                 InteractiveScreenModel model = instance.InteractiveScreenModel;
                 ChildWindow window = new ChildWindow();
-                typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(model, window);
+                TestSupport.SetField(model, "_activeWindow", window);
 
                 WindowScreenParameters windowParams = new WindowScreenParameters(param);
                 ScreenHandlerData windowData = new ScreenHandlerData(data, Encoding.Default);

@@ -68,8 +68,7 @@ namespace Dorveren.SunSystems.V4.UI
                                 bool read = false;
                                 info.Invoke((MethodInvoker)delegate
                                 {
-                                    ListView list = (ListView)typeof(ContextInformationForm)
-                                        .GetField("_listView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(info);
+                                    ListView list = TestSupport.GetField<ListView>(info, "_listView");
                                     foreach (ListViewItem item in list.Items)
                                     {
                                         rows[item.Text] = item.SubItems[1].Text;

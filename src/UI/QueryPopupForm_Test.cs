@@ -43,8 +43,7 @@ namespace Dorveren.SunSystems.V4.UI
                 WindowScreenParameters windowParams = new WindowScreenParameters(param);
                 WindowScreenHandlerData windowData = new WindowScreenHandlerData(data, Encoding.Default);
                 QueryPopupForm form = new QueryPopupForm(model, windowParams, windowData, null);
-                typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(model, form);
+                TestSupport.SetField(model, "_activeWindow", form);
 
                 // The engine thread waits for the pop-up's answer.
                 SunSystemsInstance.IsActionInProgress = true;
@@ -66,11 +65,11 @@ namespace Dorveren.SunSystems.V4.UI
                         typeof(QueryPopupForm).GetMethod("HandleCancel", flags).Invoke(form, new object[] { null, EventArgs.Empty });
                         break;
                     case "key":
-                        ((TextBox)typeof(QueryPopupForm).GetField("_KeyText", flags).GetValue(form)).Text = "12";
+                        TestSupport.GetField<TextBox>(form, "_KeyText").Text = "12";
                         typeof(QueryPopupForm).GetMethod("_lookupButton_Click", flags).Invoke(form, new object[] { null, EventArgs.Empty });
                         break;
                     case "lookup":
-                        ((RadioButton)typeof(QueryPopupForm).GetField("_lookupRadio", flags).GetValue(form)).Checked = true;
+                        TestSupport.GetField<RadioButton>(form, "_lookupRadio").Checked = true;
                         break;
                 }
                 Assert.IsTrue(engine.Join(10000), "the choice did not answer the wait");

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
@@ -40,8 +39,7 @@ namespace Dorveren.SunSystems.V4.UI.Model
                 // displays nothing.
                 InteractiveScreenModel model = instance.InteractiveScreenModel;
                 TestSupport.SetField(instance, "_activeScreenModel", model);
-                typeof(InteractiveScreenModel).GetField("_activeWindow", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(model, new DummyWindow());
+                TestSupport.SetField(model, "_activeWindow", new DummyWindow());
 
                 FieldScreenHandlerParameters field = new FieldScreenHandlerParameters(param);
                 field.FieldNumber = 1;
