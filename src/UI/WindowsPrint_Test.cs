@@ -28,6 +28,26 @@ namespace Dorveren.SunSystems.V4.UI
             }
         }
 
+        private string _dir;
+        private CapturingContext _ui;
+        private WindowsPrint _print;
+
+        [SetUp]
+        public void SetUp()
+        {
+            _dir = TestSupport.NewFolder("wp");
+            SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(_dir));
+            _ui = new CapturingContext();
+            TestSupport.SetField(controller, "_uiSyncContext", _ui);
+            _print = new SunSystemsInstance(controller, "V").WindowsPrint;
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            Directory.Delete(_dir, true);
+        }
+
         /// <summary>
         /// The records of a two-page report (page length, lines from line 3, "/" page break) end
         /// with the printer record (0,0), which opens the print dialog with the page range preset
@@ -37,39 +57,26 @@ namespace Dorveren.SunSystems.V4.UI
         [TestCase("", 66)]
         public void PrinterRecordOpensTheDialogWithAllPages(string pageLength, int linesPerPage)
         {
-            string dir = TestSupport.NewFolder("wp");
-            try
-            {
-                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
-                CapturingContext ui = new CapturingContext();
-                TestSupport.SetField(controller, "_uiSyncContext", ui);
-                WindowsPrint print = new SunSystemsInstance(controller, "V").WindowsPrint;
+            _print.AppendText(1, 1, pageLength);
+            _print.AppendText(3, 1, "Ledger report");
+            _print.AppendText(4, 1, "1000    Opening balance");
+            _print.AppendText(5, 1, "/");
+            _print.AppendText(6, 1, "Ledger total");
+            Assert.IsEmpty(_ui.Sent);
+            _print.AppendText(0, 0, "");
 
-                print.AppendText(1, 1, pageLength);
-                print.AppendText(3, 1, "Ledger report");
-                print.AppendText(4, 1, "1000    Opening balance");
-                print.AppendText(5, 1, "/");
-                print.AppendText(6, 1, "Ledger total");
-                Assert.IsEmpty(ui.Sent);
-                print.AppendText(0, 0, "");
-
-                Assert.AreEqual(1, ui.Sent.Count);
-                PrintService service = (PrintService)ui.Sent[0].Target;
-                IList<string> pages = TestSupport.GetField<IList<string>>(service, "_pagesToPrint");
-                Assert.AreEqual(2, pages.Count);
-                CollectionAssert.AreEqual(new[] { "Ledger report", "1000    Opening balance" },
-                    pages[0].Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
-                Assert.AreEqual("Ledger total", pages[1].Trim());
-                PrinterSettings settings = TestSupport.GetField<PrintDocument>(service, "_docToPrint").PrinterSettings;
-                Assert.AreEqual(1, settings.FromPage);
-                Assert.AreEqual(2, settings.ToPage);
-                Assert.AreEqual(2, settings.MaximumPage);
-                Assert.AreEqual(linesPerPage, TestSupport.GetField<int>(service, "_linesPerPage"));
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            Assert.AreEqual(1, _ui.Sent.Count);
+            PrintService service = (PrintService)_ui.Sent[0].Target;
+            IList<string> pages = TestSupport.GetField<IList<string>>(service, "_pagesToPrint");
+            Assert.AreEqual(2, pages.Count);
+            CollectionAssert.AreEqual(new[] { "Ledger report", "1000    Opening balance" },
+                pages[0].Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.AreEqual("Ledger total", pages[1].Trim());
+            PrinterSettings settings = TestSupport.GetField<PrintDocument>(service, "_docToPrint").PrinterSettings;
+            Assert.AreEqual(1, settings.FromPage);
+            Assert.AreEqual(2, settings.ToPage);
+            Assert.AreEqual(2, settings.MaximumPage);
+            Assert.AreEqual(linesPerPage, TestSupport.GetField<int>(service, "_linesPerPage"));
         }
 
         /// <summary>
@@ -79,28 +86,15 @@ namespace Dorveren.SunSystems.V4.UI
         [Test]
         public void OneLineReportKeepsItsLineAndColumns()
         {
-            string dir = TestSupport.NewFolder("wp");
-            try
-            {
-                SunSystems4Controller controller = TestSupport.PreInitialize(TestSupport.NewContext(dir));
-                CapturingContext ui = new CapturingContext();
-                TestSupport.SetField(controller, "_uiSyncContext", ui);
-                WindowsPrint print = new SunSystemsInstance(controller, "V").WindowsPrint;
+            _print.AppendText(1, 1, "20");
+            _print.AppendText(3, 1, "Account");
+            _print.AppendText(3, 3, "Balance");
+            _print.AppendText(0, 0, "");
 
-                print.AppendText(1, 1, "20");
-                print.AppendText(3, 1, "Account");
-                print.AppendText(3, 3, "Balance");
-                print.AppendText(0, 0, "");
-
-                PrintService service = (PrintService)ui.Sent[0].Target;
-                IList<string> pages = TestSupport.GetField<IList<string>>(service, "_pagesToPrint");
-                Assert.AreEqual(1, pages.Count);
-                Assert.AreEqual("Account" + new string(' ', 160) + "Balance", pages[0].TrimEnd());
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            PrintService service = (PrintService)_ui.Sent[0].Target;
+            IList<string> pages = TestSupport.GetField<IList<string>>(service, "_pagesToPrint");
+            Assert.AreEqual(1, pages.Count);
+            Assert.AreEqual("Account" + new string(' ', 160) + "Balance", pages[0].TrimEnd());
         }
     }
 }
