@@ -309,6 +309,12 @@ namespace Dorveren.SunSystems.V4.UI
 
         private void ClearLines()
         {
+            // Runs on the UI thread, which reads the lines and the scroll bar while it paints.
+            if (InvokeRequired)
+            {
+                Invoke(new VoidDelegate(ClearLines));
+                return;
+            }
             _lines.Clear();
             _pages.Clear();
             _vScrollBar.Enabled = false;
@@ -366,7 +372,9 @@ namespace Dorveren.SunSystems.V4.UI
         {
             lock (_queue)
             {
-                return _queue.Dequeue();
+                // The queue may have been cleared on cancel since ParseData saw a record; the
+                // empty record that is returned then carries no data and is skipped.
+                return _queue.Count > 0 ? _queue.Dequeue() : new ReportData();
             }
         }
 
@@ -538,7 +546,9 @@ namespace Dorveren.SunSystems.V4.UI
             if (pages > 0 && GetCurrentLineIndex() < _pages[pages - 1].FirstLineNum)
             {
                 int index = 0;
-                while (index < pages && GetCurrentLineIndex() > _pages[index].FirstLineNum)
+                // Stops at the last page starting at or before the top line, then steps on one.
+                // With pages at 0, 66 and 132, a top line of 0 or 70 goes to 66.
+                while (index < pages - 1 && GetCurrentLineIndex() >= _pages[index + 1].FirstLineNum)
                 {
                     index++;
                 }
@@ -864,7 +874,10 @@ namespace Dorveren.SunSystems.V4.UI
                 param.Status = "!";
 
                 // Clear the rest of report therefore UI thread can perform instantly.
-                _queue.Clear();
+                lock (_queue)
+                {
+                    _queue.Clear();
+                }
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -75,6 +76,36 @@ namespace Dorveren.SunSystems.V4.UI
             return new ScreenHandlerData(_data, Encoding.Default);
         }
 
+        private ViewReport Open(Form form)
+        {
+            ViewReport view = new ViewReport();
+            view.Size = new Size(600, 200);
+            form.Controls.Add(view);
+            form.Show();
+            view.Initialize(_instance.InteractiveScreenModel, Record(1, 1, "/66"), new Font(FontFamily.GenericMonospace, 9));
+            return view;
+        }
+
+        /// <summary>
+        /// Sends a report as the engine does: the page length, one record a line ("/" ends a
+        /// page), the default printer; then waits until the view has taken it all.
+        /// </summary>
+        private void Send(ViewReport view, params string[] texts)
+        {
+            view.InsertToQueue(Record(1, 1, "/66"), Data());
+            for (int i = 0; i < texts.Length; i++)
+            {
+                view.InsertToQueue(Record(2 + i, 1, texts[i]), Data());
+            }
+            view.InsertToQueue(Record(0, 0, "Default printer"), Data());
+            for (int i = 0; i < 400 && view.DefaultPrinter == null; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Application.DoEvents();
+        }
+
         /// <summary>
         /// Find from the top scrolls a match that lies below the rows in view to the top of the
         /// view and selects it; a match on the first row below the view counts as out of view.
@@ -84,31 +115,46 @@ namespace Dorveren.SunSystems.V4.UI
         {
             using (Form form = new Form())
             {
-                ViewReport view = new ViewReport();
-                view.Size = new Size(600, 200);
-                form.Controls.Add(view);
-                form.Show();
-                view.Initialize(_instance.InteractiveScreenModel, Record(1, 1, "/66"), new Font(FontFamily.GenericMonospace, 9));
+                ViewReport view = Open(form);
                 int rows = TestSupport.GetField<int>(view, "_lineCaptivity");
                 Assert.Greater(rows, 1);
 
-                view.InsertToQueue(Record(1, 1, "/66"), Data());
-                for (int i = 0; i < rows + 5; i++)
+                string[] texts = new string[rows + 5];
+                for (int i = 0; i < texts.Length; i++)
                 {
-                    view.InsertToQueue(Record(2 + i, 1, i == rows ? "Target line" : "Line " + i), Data());
+                    texts[i] = i == rows ? "Target line" : "Line " + i;
                 }
-                view.InsertToQueue(Record(0, 0, "Default printer"), Data());
-                List<string> lines = TestSupport.GetField<List<string>>(view, "_lines");
-                for (int i = 0; i < 400 && (lines.Count < rows + 5 || view.DefaultPrinter == null); i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(10);
-                }
-                Assert.AreEqual(rows + 5, lines.Count);
+                Send(view, texts);
+                Assert.AreEqual(rows + 5, TestSupport.GetField<List<string>>(view, "_lines").Count);
 
                 view.SearchText("Target", true, false, true);
                 Assert.AreEqual(rows, TestSupport.GetField<VScrollBar>(view, "_vScrollBar").Value);
                 Assert.AreEqual("Target", TestSupport.GetField<TextBox>(view, "_contentsDisplay").SelectedText);
+                view.PerformClose();
+            }
+        }
+
+        /// <summary>
+        /// Page Down shows the next page at the top of the view, also when the view was scrolled
+        /// into the middle of a page.
+        /// </summary>
+        [Test]
+        public void PageDownGoesToTheNextPage()
+        {
+            using (Form form = new Form())
+            {
+                ViewReport view = Open(form);
+                Send(view, "Page 1 a", "Page 1 b", "/", "Page 2 a", "Page 2 b", "/", "Page 3 a", "Page 3 b");
+                VScrollBar bar = TestSupport.GetField<VScrollBar>(view, "_vScrollBar");
+                TextBox display = TestSupport.GetField<TextBox>(view, "_contentsDisplay");
+                MethodInfo onKeyDown = typeof(ViewReport).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance,
+                    null, new Type[] { typeof(object), typeof(KeyEventArgs) }, null);
+                foreach (int top in new int[] { 0, 1 })
+                {
+                    bar.Value = top;
+                    onKeyDown.Invoke(view, new object[] { display, new KeyEventArgs(Keys.Next) });
+                    StringAssert.StartsWith("Page 2 a", display.Text.TrimStart(), "from line " + top);
+                }
                 view.PerformClose();
             }
         }
