@@ -288,7 +288,8 @@ namespace Dorveren.SunSystems.V4.Menu
 
         /// <summary>
         /// A favourite edited in its properties (a copy saved over the original, as the
-        /// Properties action does) shows its new name and code, and keeps them after a restart.
+        /// Properties action does) shows its new name and code, and keeps them after a restart;
+        /// the edits leave the original's texts alone.
         /// </summary>
         [Test]
         public void EditedFavouriteShowsItsNewNameAfterARestartToo()
@@ -300,6 +301,7 @@ namespace Dorveren.SunSystems.V4.Menu
             edited.SetText("Renamed", _controller.UserPreferredLocale);
             edited.SetText("Renamed", _controller.DefaultLocale);
             edited.SetMnemonic(new Mnemonic("YUL", "EX9", _controller.UserPreferredLocale));
+            Assert.AreEqual("Example site", site.Function.GetMenuItemText(_controller.UserPreferredLocale.LangCode).Text);
             List<MenuItem> items = new List<MenuItem>(site.Parent.Children);
             items[items.IndexOf(site)] = edited;
             site.Parent.Reset(items);

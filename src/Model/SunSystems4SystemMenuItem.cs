@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 using Dorveren.SunSystems.App.Model;
 using Dorveren.SunSystems.App.Navigation.Model;
 using Dorveren.SunSystems.V4.Common.Model.Menu;
@@ -28,7 +30,8 @@ namespace Dorveren.SunSystems.V4.Model
         }
         /// <summary>
         /// Texts, mnemonics and properties are copied one by one onto a fresh item built from the
-        /// same controller, name, system name and code.
+        /// same controller, name, system name and code; the Function is a copy read back from its
+        /// XML.
         /// </summary>
         public override SunSystems4MenuItem Clone()
         {
@@ -46,7 +49,7 @@ namespace Dorveren.SunSystems.V4.Model
             clone.SystemCode = this.SystemCode;
             clone.Url = this.Url;
             clone.DisplayImage = this.DisplayImage;
-            clone.Function = this.Function;
+            clone.Function = (Function)new XmlSerializer(typeof(Function)).Deserialize(new StringReader(Function.Serialize(this.Function)));
             clone.Sequence = this.Sequence;
             return clone;
         }

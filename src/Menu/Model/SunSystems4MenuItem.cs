@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Xml.Serialization;
 
 using Dorveren.SunSystems.App.Model;
 using Dorveren.SunSystems.App.Navigation.Model;
@@ -417,7 +419,8 @@ namespace Dorveren.SunSystems.V4.Menu.Model
             clone._icon = this._icon;
 
             // Texts and mnemonics are first copied into the clone's own new Function. Assigning
-            // Function further down then makes the clone share this item's Function object.
+            // Function further down then gives the clone a copy of this item's Function, read
+            // back from its XML, so texts and mnemonics set on the clone leave this item alone.
             foreach (KeyValuePair<Int16, string> pair in _texts)
             {
                 clone._texts[pair.Key] = pair.Value;
@@ -430,7 +433,7 @@ namespace Dorveren.SunSystems.V4.Menu.Model
             clone.SystemCode = this.SystemCode;
             clone.Url = this.Url;
             clone.DisplayImage = this.DisplayImage;
-            clone.Function = this.Function;
+            clone.Function = (Function)new XmlSerializer(typeof(Function)).Deserialize(new StringReader(Function.Serialize(this.Function)));
             clone.Sequence = this.Sequence;
 
             return clone;
