@@ -106,12 +106,13 @@ namespace Dorveren.SunSystems.V4.UI
 		public void ReportSwitchStatus()
 			{
 			// When focused, a Switch request is sent and keys and scrolls are ignored until
-			// AcceptFunctionKey runs again. When unfocused, the call is forwarded as a click.
+			// AcceptFunctionKey runs again. Without window parameters nothing is sent, and the
+			// window stays focused. When unfocused, the call is forwarded as a click.
 			if(_focused)
 				{
 				SendRequest(ResponsesTable.SwitchStatus, _windowParams);
 				// It stays here until the message box clicked 
-				_focused = false;
+				_focused = _windowParams == null;
 				}
 			else
 				{
@@ -191,6 +192,13 @@ namespace Dorveren.SunSystems.V4.UI
 
 		public bool AcceptFunctionKey(InteractiveScreenModel model, WindowScreenParameters windowParams, ScreenHandlerData data)
 			{
+			// Runs on the UI thread, where the keys and scroll bars queue their requests and
+			// take _windowParams.
+			if(InvokeRequired)
+				{
+				RetDelegate<bool, InteractiveScreenModel, WindowScreenParameters, ScreenHandlerData> acceptDelegate = new RetDelegate<bool, InteractiveScreenModel, WindowScreenParameters, ScreenHandlerData>(AcceptFunctionKey);
+				return (bool)Invoke(acceptDelegate, new object[] { model, windowParams, data });
+				}
 			_focused = true;
 			_model = model;
 			_windowParams = windowParams;

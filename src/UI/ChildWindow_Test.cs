@@ -67,5 +67,21 @@ namespace Dorveren.SunSystems.V4.UI
                 Directory.Delete(dir, true);
             }
         }
+
+        /// <summary>
+        /// Esc before the engine waits in the window has nothing to answer, so the window stays
+        /// focused and a click on it afterwards is no switch.
+        /// </summary>
+        [Test]
+        public void EscapeBeforeTheWindowWaitsKeepsItFocused()
+        {
+            ChildWindow window = new ChildWindow();
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(ChildWindow).GetMethod("OnContainer_KeyDown", flags)
+                .Invoke(window, new object[] { window, new PreviewKeyDownEventArgs(Keys.Escape) });
+            typeof(ChildWindow).GetMethod("ChildWindow_MouseDown", flags)
+                .Invoke(window, new object[] { window, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            Assert.IsTrue(TestSupport.GetField<bool>(window, "_focused"));
+        }
     }
 }
