@@ -82,9 +82,8 @@ namespace Dorveren.SunSystems.V4.Model
                 }
                 catch (Exception)
                 {
-                    // Text that does not parse leaves Uri null and is kept in OriginalString.
-                    // WriteXml writes only Uri, so such a value comes back out as an empty
-                    // element.
+                    // Text that does not parse leaves Uri null and is kept in OriginalString,
+                    // which WriteXml writes back out as it was read.
                     _uri = null;
                     _originalString = value;
                 }
@@ -93,8 +92,9 @@ namespace Dorveren.SunSystems.V4.Model
 
         public void WriteXml(XmlWriter writer)
         {
-            // A null Uri is written as an empty element, which ReadXml reads back as null.
-            writer.WriteString(_uri != null ? _uri.AbsoluteUri : "");
+            // A null Uri is written as the kept original string, or else as an empty element,
+            // which ReadXml reads back as null.
+            writer.WriteString(_uri != null ? _uri.AbsoluteUri : _originalString ?? "");
         }
 
         public override string ToString()

@@ -329,6 +329,7 @@ namespace Dorveren.SunSystems.V4.Model {
             MaxSessions = _maxSessions,
             CategoryColums = _categoryColums,
             OperatorButtons = _operatorButtons,
+            MenuSearchMode = _menuSearchMode,
             _nominalFont = _nominalFont,
             _nominalFixedFont = _nominalFixedFont
          };
