@@ -246,5 +246,14 @@ namespace Dorveren.SunSystems.V4.Model
 
             return stringBuilder.ToString();
         }
+
+        /// <summary>
+        /// Reads back an item from the XML text that Serialize writes.
+        /// </summary>
+        public static Function Deserialize(string xml)
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(Function));
+            return (Function)serializer.Deserialize(new StringReader(xml));
+        }
     }
 }

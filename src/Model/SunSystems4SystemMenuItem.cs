@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Xml.Serialization;
 using Dorveren.SunSystems.App.Model;
 using Dorveren.SunSystems.App.Navigation.Model;
 using Dorveren.SunSystems.V4.Common.Model.Menu;
@@ -49,7 +47,7 @@ namespace Dorveren.SunSystems.V4.Model
             clone.SystemCode = this.SystemCode;
             clone.Url = this.Url;
             clone.DisplayImage = this.DisplayImage;
-            clone.Function = (Function)new XmlSerializer(typeof(Function)).Deserialize(new StringReader(Function.Serialize(this.Function)));
+            clone.Function = Function.Deserialize(Function.Serialize(this.Function));
             clone.Sequence = this.Sequence;
             return clone;
         }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
-using System.Xml.Serialization;
 
 using Dorveren.SunSystems.App.Model;
 using Dorveren.SunSystems.App.Navigation.Model;
@@ -433,7 +431,7 @@ namespace Dorveren.SunSystems.V4.Menu.Model
             clone.SystemCode = this.SystemCode;
             clone.Url = this.Url;
             clone.DisplayImage = this.DisplayImage;
-            clone.Function = (Function)new XmlSerializer(typeof(Function)).Deserialize(new StringReader(Function.Serialize(this.Function)));
+            clone.Function = Function.Deserialize(Function.Serialize(this.Function));
             clone.Sequence = this.Sequence;
 
             return clone;
