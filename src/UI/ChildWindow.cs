@@ -218,15 +218,7 @@ namespace Dorveren.SunSystems.V4.UI
 				}
 
 			// Give the focus to child window
-			if(_formContainer.InvokeRequired)
-				{
-				RetDelegate<bool> focusDelegate = new RetDelegate<bool>(_formContainer.Focus);
-				_formContainer.Invoke(focusDelegate);
-				}
-			else
-				{
-				_formContainer.Focus();
-				}
+			_formContainer.Focus();
 
 			return true;
 			}
